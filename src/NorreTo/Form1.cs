@@ -8,9 +8,7 @@ using System.Runtime.InteropServices;
 using System.Runtime.InteropServices.ComTypes;
 using System.Threading;
 using System.Windows.Forms;
-using NorreTo.Nvram;
 using NorreTo.Properties;
-using Modbus = NorreTo.Protocols.Modbus;
 using IDataObject = System.Runtime.InteropServices.ComTypes.IDataObject;
 
 namespace NorreTo

@@ -1,10 +1,3 @@
-using IEC61850_8_1;
-using IEC61850_ClientExt;
-using PacketParsingLib;
-using PacketParsingLib.ALS;
-using PacketParsingLib.Extensions;
-using MainTest;
-using LibForms;
 using System.Drawing.Imaging;
 using System.Windows.Forms;
 

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.Data;
 using System.Windows;
 
-using NorreTo.TALBEZO;
 
 namespace NorreTo.Controls {
     public partial class HarmonicsTable : UserControl {
@@ -676,7 +675,7 @@ namespace NorreTo.Controls {
         public void Calc() {
             // The wiring mode comes from the device info. The two paths fill different columns,
             // and the other columns are set to NaN.
-            if (TALBEZO.Device.info.triangle) {
+            if (Device.info.triangle) {
                 this.CalcTriangle();
             } else {
                 this.CalcStar();
@@ -946,7 +945,7 @@ namespace NorreTo.Controls {
                 builder.AppendLine(h.values[index].ToString(h.format));
             }
 
-            System.Windows.Clipboard.SetText(builder.ToString());
+            Clipboard.SetText(builder.ToString());
 
         }
 
@@ -977,7 +976,7 @@ namespace NorreTo.Controls {
                 }
             }
 
-            System.Windows.Clipboard.SetText(builder.ToString());
+            Clipboard.SetText(builder.ToString());
         }
 
         private void MCopyTable_Click(object sender, EventArgs e) {
@@ -1016,7 +1015,7 @@ namespace NorreTo.Controls {
                 builder.Append("\r\n");
             }
 
-            System.Windows.Clipboard.SetText(builder.ToString());
+            Clipboard.SetText(builder.ToString());
         }
 
         private void DGHarmonics_CellPainting(object sender, DataGridViewCellPaintingEventArgs e) {

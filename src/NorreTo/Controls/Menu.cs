@@ -8,10 +8,8 @@ using System.Windows.Forms;
 using NorreTo.Controls;
 using NorreTo.Controls.Service;
 using NorreTo.Controls.Diagnostic;
-using NorreTo.Controls.Config;
 
 
-using ADC;
 
 namespace NorreTo.Controls
 {

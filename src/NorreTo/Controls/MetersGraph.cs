@@ -6,8 +6,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Diagnostics;
 using GLChart;
-using NorreTo.Controls.Diagnostic.Status;
-using NorreTo.Foundation;
+using static NorreTo.Controls.Diagnostic.Status;
 
 namespace NorreTo.Controls {
   public class MetersGraph : UserControl {

@@ -1,11 +1,9 @@
-using NorreTo.Controls.Iec60870_5;
 using System;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using System.Net;
-using NorreTo.Controls.Iec103_1992;
 
 namespace NorreTo.Controls.Diagnostic
 {

@@ -137,7 +137,7 @@ namespace NorreTo.Controls.Diagnostic
 
 			// The magnetic field value comes from the live meter readings rather than the tamper
 			// record. NaN means no reading and shows "-".
-			Rows[row++].Cells[1].Value = float.IsNaN(MetersID.Meter(MetersID.ID.B)) ? "-" : String.Format("{0} {1}", MetersID.Meter(MetersID.ID.B), MetersID.Units[MetersID.UnitsType.mT]);
+			Rows[row++].Cells[1].Value = float.IsNaN(MetersID.Meter(MetersID.ID.B)) ? "-" : String.Format("{0} {1}", MetersID.Meter(MetersID.ID.B), MetersID.Units[MetersID.UnitsType.Ts]);
 			Rows[row++].Cells[1].Value = TampersReport.magCnt;
 			Rows[row++].Cells[1].Value = UtcToString(TampersReport.magStamp);
 			Rows[row++].Cells[1].Value = SecToString(TampersReport.magDur);

@@ -6,7 +6,6 @@ using System.Globalization;
 using System.IO.Ports;
 using System.Linq;
 using System.Windows.Forms;
-using NorreTo.Controls.View;
 using System.IO;
 
 namespace NorreTo.Controls.Service
