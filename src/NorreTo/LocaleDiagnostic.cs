@@ -10,6 +10,34 @@ namespace NorreTo
         public string StatusReadFiled = "Не удалось считать статус";
         public string PRPClearCountersFiled = "Не удалось сбросить счетчики PRP";
         public string BtPRPClearCounters = "Сбросить счетчики";
+        public string BtClearCounters = "Сбросить счетчики";
+        public string DiagSocketsUnsupported = "Диагностика сокетов в данной прошивке отсутствует.\r\nДля включения диагностики обновите прошивку.";
+        public string DiagSocketsClearCountersFiled = "Не удалось сбросить счетчики сокетов";
+
+        public string TampersUnsupported = "Журнал вскрытий в данной прошивке отсутствует.\r\nДля включения обновите прошивку.";
+        public string TampersReadError = "Не удалось прочитать журнал вскрытий";
+        public string TamperClosed = "закрыто";
+        public string TamperOpen = "открыто";
+        public string TampersCfgCnt = "Число изменений конфигурации";
+        public string TampersCfgStamp = "Последнее изменение конфигурации";
+        public string TampersCalStamp = "Последняя калибровка";
+        public string TampersTimeSet = "Последняя установка времени";
+        public string TampersFwStamp = "Последнее обновление прошивки";
+        public string TampersCaseState = "Состояние корпуса";
+        public string TampersCaseCnt = "Число вскрытий корпуса";
+        public string TampersCaseStamp = "Последнее вскрытие корпуса";
+        public string TampersDur = "Длительность последнего вскрытия корпуса";
+        public string TampersTotal = "Суммарная длительность вскрытий корпуса";
+        public string TampersCapState = "Состояние клеммной крышки";
+        public string TampersCapCnt = "Число вскрытий клеммной крышки";
+        public string TampersCapStamp = "Последнее вскрытие клеммной крышки";
+        public string TampersCapDur = "Длительность последнего вскрытия клеммной крышки";
+        public string TampersCapTotal = "Суммарная длительность вскрытий клеммной крышки";
+        public string TampersMagValue = "Магнитное поле";
+        public string TampersMagCnt = "Число воздействий магнитным полем";
+        public string TampersMagStamp = "Последнее воздействие магнитным полем";
+        public string TampersMagDur = "Длительность последнего воздействия магнитным полем";
+        public string TampersMagTotal = "Суммарная длительность воздействий магнитным полем";
         public string RSTPPortsStatus = "Статус портов";
         public string RSTPPort = "Порт";
         /// <summary>

@@ -4,8 +4,10 @@ using Microsoft.Win32.SafeHandles;
 
 namespace NorreTo
 {
-  class NativeMethods
+  static class NativeMethods
   {
+    internal const uint WM_SETREDRAW = 0x000B;
+
     [StructLayout(LayoutKind.Sequential)]
     internal struct Commtimeouts
     {
@@ -75,6 +77,9 @@ namespace NorreTo
         int DataLen);         //  In      Number bytes to output.  This parameter must include the number
     //          of bytes in the report data plus 1 for the report ID
 
+    [DllImport("user32.dll")]
+    internal static extern IntPtr SendMessage(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam);
+
     [DllImport("kernel32.dll", SetLastError = true)]
     internal static extern uint GetLastError();
 
@@ -92,7 +97,7 @@ namespace NorreTo
     /// hashes, four chars per pass. One or two leftover chars feed the first hash once. Both hashes
     /// are then combined. Requires compiling with unsafe code enabled.
     /// </summary>
-    internal unsafe static int GetHashCode32(string s)
+    internal unsafe static int GetHashCode32(this string s)
     {
       fixed (char* str = s)
       {

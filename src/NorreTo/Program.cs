@@ -7,6 +7,10 @@ namespace NorreTo
   public static class Program
   {
     public static Form1 form1;
+    /// <summary>
+    /// Runs from start-up on; pages throttle their requests by it.
+    /// </summary>
+    public static readonly System.Diagnostics.Stopwatch updateTimer = System.Diagnostics.Stopwatch.StartNew();
 
     public static string Version()
     {

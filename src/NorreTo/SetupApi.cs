@@ -72,3 +72,42 @@ namespace NorreTo
     }
   }
 }
+
+namespace NorreTo
+{
+  /// <summary>
+  /// SP_DEVICE_INTERFACE_DATA.
+  /// </summary>
+  [StructLayout(LayoutKind.Sequential)]
+  internal struct DeviceInterface
+  {
+    public int cbSize;
+    public Guid InterfaceClassGuid;
+    public int Flags;
+    public IntPtr Reserved;
+
+    public void ResetSize()
+    {
+      cbSize = Marshal.SizeOf(this);
+    }
+  }
+
+  /// <summary>
+  /// SP_DEVICE_INTERFACE_DETAIL_DATA_W in a 4100-byte buffer.
+  /// </summary>
+  [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+  internal struct DeviceInterfaceDetail
+  {
+    public int cbSize;
+    [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 2048)]
+    public string Path;
+
+    /// <summary>
+    /// Windows expects the size of the fixed part: 8 on 64-bit, 6 on 32-bit.
+    /// </summary>
+    public void ResetSize()
+    {
+      cbSize = IntPtr.Size == 8 ? 8 : 6;
+    }
+  }
+}

@@ -362,7 +362,7 @@ namespace NorreTo.Controls.Diagnostic
             if (Device.info.dsp == 2)
             {
                 sb.AppendLine(String.Format("+12V: \t {0:0.0} V", Report.V12P / 256.0 * 3 * 4));
-                sb.AppendLine(String.Format("-12V: \t{0}{1:0.0} V", Report.V12P < 2 ? " " : "-", Report.V12P / 256.0 * 3 * 4));
+                sb.AppendLine(String.Format("-12V: \t{0}{1:0.0} V", Report.V12M < 2 ? " " : "-", Report.V12M / 256.0 * 3 * 4));
             }
             sb.AppendLine();
             sb.AppendLine(Locale.Diagnostic.DeviceErrors + ":");
