@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace NorreTo.Controls
+{
+    public class EnergyStore : UserControl
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace NorreTo.Controls.Service
+{
+    public class Commands : UserControl
+    {
+    }
+}
