@@ -96,7 +96,7 @@ namespace NorreTo
             cbLanguage.SelectedIndex = languageIndex;
             var zones = TimeZoneInfo.GetSystemTimeZones();
             cbTimeZone.Items.AddRange(zones.ToArray());
-            cbTimeZone.SelectedIndex = zones.ToList().FindIndex(z => z.Id == c.tzInfo.Id);
+            cbTimeZone.SelectedIndex = zones.ToList().FindIndex(z => z.Id == cfg.tzInfo.Id);
             // A zone that is not among the system's (e.g. Local under Mono) is offered as it is.
             if (cbTimeZone.SelectedIndex < 0)
             {

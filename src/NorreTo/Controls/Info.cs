@@ -18,7 +18,6 @@ namespace NorreTo.Controls
             dgInfo.AllowUserToAddRows = false;
             dgInfo.AllowUserToDeleteRows = false;
             dgInfo.AllowUserToResizeRows = false;
-            dgInfo.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.AllCells;
             dgInfo.BackgroundColor = SystemColors.Control;
             dgInfo.BorderStyle = BorderStyle.None;
             dgInfo.CellBorderStyle = DataGridViewCellBorderStyle.None;
@@ -29,6 +28,7 @@ namespace NorreTo.Controls
             dgInfo.RowHeadersVisible = false;
             dgInfo.RowTemplate.Height = 17;
             dgInfo.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
+            dgInfo.DataBindingComplete += (s, e) => Profiles.FastAutoSizeColumns(dgInfo);
             Controls.Add(dgInfo);
             Name = "Info";
             Padding = new Padding(5);
