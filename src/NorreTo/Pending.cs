@@ -5,4 +5,3 @@ namespace NorreTo.Controls {
   public class HarmonicsBars { public class Cfg { public bool logarithmic, showCurrent, showAngles, showAverage, showPhaseA, showPhaseB, showPhaseC; public string voltageRange; public double logMin; } }
 }
 namespace NorreTo { public partial class Form1 { public void SetStatus(string s) {} public void SetProgress(double v) {} public void OpenDevice() {} } }
-namespace NorreTo.Controls { public class MetersTable { public class Cfg { public bool highlightRows; public System.Collections.Generic.List<string> disabledRows; } } }
