@@ -1,8 +1,8 @@
 #!/usr/bin/python3
 """TALBEZO meter stand-in: a simulated meter for developing and testing NorreTo. It is not a real
 device and not the maker's firmware; it answers every request NorreTo sends (shared/protocol.md,
-spec/new-requests.md) from a JSON file. Needs /usr/bin/python3 (Debian) with python3-cryptography
-(AES for login and password change): `apt-get install python3-cryptography`.
+and those of Modbus.Authorize and the DIO, TimeControl and RSTP pages) from a JSON file. Needs
+/usr/bin/python3 (Debian) with python3-cryptography (AES for login and password change): `apt-get install python3-cryptography`.
 
 Usage (meter.json beside this script is the default device file):
   TCP:    stubs/meter/meter.py --tcp 5020 -v [stubs/meter/meter.json]
@@ -412,7 +412,7 @@ class Meter:
             return self.cfg["info"].get("connectionName", "").encode()
         raise Err(2)
 
-    # FC 109: DIO list (sub 0) and states (sub 1), new-requests.md N3/N4
+    # FC 109: DIO list (sub 0) and states (sub 1), as Controls/DIO.cs sends them
     def fc109(self, c, q):
         dio = self.cfg.get("dio", [])[:64]
         if len(q) == 4 and q[2] == 0:
