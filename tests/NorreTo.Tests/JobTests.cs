@@ -1,0 +1,176 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using NorreTo;
+using NorreTo.Controls;
+using Xunit;
+
+namespace NorreTo.Tests
+{
+  /// <summary>
+  /// The program connected as Form1 connects it, over TCP to the meter stand-in.
+  /// </summary>
+  sealed class ProgramRun : IDisposable
+  {
+    readonly MeterProcess meter;
+    public readonly Form1 form;
+    public readonly Controls.Menu menu;
+
+    public static T Get<T>(object o, string name)
+    {
+      return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
+    }
+
+    public ProgramRun(Func<string, string> device = null)
+    {
+      meter = new MeterProcess(false, device);
+      Config.cfg = new Config { connect = ConnectType.TCP, autoscan = false, ip = meter.Address };
+      form = new Form1();
+      Assert.NotEqual(IntPtr.Zero, form.Handle);
+      menu = Get<Controls.Menu>(form, "menu1");
+      form.SetTransport();
+      form.OpenDevice();
+      Modbus.ReadUnits();
+    }
+
+    /// <summary>
+    /// Pages and the form read at most every 100-200 ms, counted from their creation.
+    /// </summary>
+    public static T Later<T>(T page)
+    {
+      Thread.Sleep(250);
+      return page;
+    }
+
+    public void Dispose()
+    {
+      form.CloseDevice();
+      form.Dispose();
+      meter.Dispose();
+    }
+  }
+
+  /// <summary>
+  /// The program's jobs as Form1 and its poll loop run them.
+  /// </summary>
+  public class JobTests : IDisposable
+  {
+    readonly ProgramRun run = new ProgramRun();
+    Form1 form { get { return run.form; } }
+    Controls.Menu menu { get { return run.menu; } }
+    static T Get<T>(object o, string name) { return ProgramRun.Get<T>(o, name); }
+    static T Later<T>(T page) { return ProgramRun.Later(page); }
+
+    public void Dispose()
+    {
+      run.Dispose();
+    }
+
+    [Fact]
+    public void Connect_ShowsDeviceInfoAndLiveValues()
+    {
+      var table = (System.Data.DataTable)menu.Info.dgInfo.DataSource;
+      Assert.Equal("12345", table.Rows[1][1]);
+      form.GetType().GetMethod("ReadMeters", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, null);
+      Assert.Equal(230f, MetersID.Meter(MetersID.ID.Ua), 3);
+      Assert.Equal(50f, MetersID.Meter(MetersID.ID.F), 3);
+    }
+
+    [Fact]
+    public void Harmonics_FillTableAndBars()
+    {
+      Later(form).UpdateHarmonics(false);
+      Assert.Equal(229.94f, menu.Harmonics.U[0][0], 2);
+      Assert.Equal(4.6f, menu.Harmonics.U[0][4], 2);
+      Assert.Equal(100f, menu.HarmonicBars.amplitudes[0][0], 1);
+    }
+
+    [Fact]
+    public void Graph_WaveformSamplesFollowThePhaseValues()
+    {
+      menu.Graphs.SamplesUpdate();
+      Assert.Equal(230 * Math.Sqrt(2), menu.Graphs.points[0].Where(p => !float.IsNaN(p)).Max(), 0);
+    }
+
+    [Fact]
+    public void Energy_ReadsEveryTariffRow()
+    {
+      menu.Energy.ReadEnergy();
+      Assert.Equal(12, menu.Energy.energy.Length);
+      Assert.True(menu.Energy.energy[8].Pp > 0);
+    }
+
+    [Fact]
+    public void Diagnostics_ReadAndPrintStatusPages()
+    {
+      menu.DiagStatus.ReadStatus();
+      Assert.True(menu.DiagStatus.ReportValid);
+      menu.DiagPrp.ReadStatus();
+      menu.DiagPrp.Print();
+      Assert.Contains("Tx LAN A", Get<RichTextBox>(menu.DiagPrp, "rtbStatus").Text);
+      Later(menu.DiagRstp).ReadStatus();
+      menu.DiagRstp.Print();
+      Assert.Contains(Locale.Diagnostic.RSTPPort + " 1", Get<RichTextBox>(menu.DiagRstp, "rtbStatus").Text);
+    }
+
+    [Fact]
+    public void Dio_ListsDiosWithStates()
+    {
+      menu.Dio.ReadInfo();
+      menu.Dio.ReadState();
+      menu.Dio.Print();
+      var grid = Get<DataGridView>(menu.Dio, "dgDio");
+      Assert.Equal(3, grid.Rows.Count);
+      Assert.Equal("Breaker closed", grid.Rows[1].Cells[grid.Columns.Count - 1].Value);
+    }
+
+    [Fact]
+    public void Time_ShowsTheDeviceClock()
+    {
+      Later(menu.Time).ReadTime();
+      menu.Time.UpdateTime();
+      Assert.Equal("5", Get<Label>(menu.Time, "lbNowSyncCountValue").Text);
+      Assert.Equal((1.234).ToString("0.000"), Get<Label>(menu.Time, "lbNowShiftTotalValue").Text);
+    }
+
+    [Fact]
+    public void Passwords_ChangeIsTakenByTheNextLogin()
+    {
+      var page = new Controls.Service.Passwords();
+      Get<TextBox>(page, "tbPass").Text = "4444";
+      Get<TextBox>(page, "tbPassConfirm").Text = "4444";
+      Get<ComboBox>(page, "cbAccessLevel").SelectedIndex = 0;
+      Assert.Equal(Locale.Service.PassSetOK, page.GetType().GetMethod("SetPass", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(page, null));
+      Assert.Throws<IOException>(() => Modbus.Authorize());
+      Config.cfg.pass = "4444";
+      Modbus.Authorize();
+    }
+  }
+
+  public class RefusingDeviceTests
+  {
+    [Fact]
+    public void Pages_ShowTheirErrorTextsWhenTheDeviceRefuses()
+    {
+      using (var meter = new FakeMeter(r => new byte[] { 1, (byte)(r[1] | 0x80), 2 }))
+      {
+        Modbus.transport = Modbus.tcpTransport;
+        Config.cfg.autoscan = true;
+        Modbus.transport.Open(meter.Address);
+        Assert.Equal(Locale.DIO.ReadDioInfoErr, Assert.Throws<IOException>(() => new DIO().ReadInfo()).Message);
+        var time = ProgramRun.Later(new Controls.Service.TimeControl());
+        time.ReadTime();
+        time.UpdateTime();
+        Assert.True(ProgramRun.Get<Label>(time, "lbTimeErr").Visible);
+        var rstp = ProgramRun.Later(new Controls.Diagnostic.RSTP());
+        rstp.ReadStatus();
+        rstp.Print();
+        Assert.Equal(Locale.Diagnostic.DiagnosticUnsupported, ProgramRun.Get<RichTextBox>(rstp, "rtbStatus").Text);
+        Modbus.transport.Close();
+      }
+    }
+  }
+}
