@@ -29,9 +29,10 @@ namespace NorreTo.Tests
       meter = new MeterProcess(false, device);
       Config.cfg = new Config { connect = ConnectType.TCP, autoscan = false, ip = meter.Address };
       form = new Form1();
-      Assert.NotEqual(IntPtr.Zero, form.Handle);
       menu = Get<Controls.Menu>(form, "menu1");
-      form.SetTransport();
+      // Shown picks the transport and lists the device; Start then opens it.
+      form.Show();
+      Application.DoEvents();
       form.OpenDevice();
       Modbus.ReadUnits();
     }
