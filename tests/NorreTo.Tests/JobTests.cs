@@ -137,6 +137,39 @@ namespace NorreTo.Tests
       Assert.Equal((1.234).ToString("0.000"), Get<Label>(menu.Time, "lbNowShiftTotalValue").Text);
     }
 
+    /// <summary>
+    /// A firmware file: 40 bytes at 0x10000, the check value over the touched page as the
+    /// device computes it (protocol: sum of byte times 7^n).
+    /// </summary>
+    static string FirmwareFile()
+    {
+      var page = Enumerable.Repeat((byte)0xFF, 1024).ToArray();
+      var lines = new System.Collections.Generic.List<string> { "S00F45530101455301050200" + "00" };
+      for (int o = 0; o < 40; o += 16)
+      {
+        var data = Enumerable.Range(o, Math.Min(16, 40 - o)).Select(i => (byte)(i * 3)).ToArray();
+        data.CopyTo(page, o);
+        lines.Add(string.Format("S2{0:X2}{1:X6}{2}00", data.Length + 4, 0x10000 + o, BitConverter.ToString(data).Replace("-", "")));
+      }
+      ulong crc = 0, n = 1;
+      foreach (var b in page) { crc += b * n; n *= 7; }
+      lines.Insert(1, "S008" + BitConverter.ToString(BitConverter.GetBytes(crc)).Replace("-", "") + "00");
+      var file = Path.GetTempFileName();
+      File.WriteAllLines(file, lines);
+      return file;
+    }
+
+    [Fact]
+    public void Firmware_UpdateSendsTheFileAndTheDeviceAcceptsItsCheck()
+    {
+      Config.cfg.accessLevel = 2;
+      Config.cfg.pass = "2222";
+      Modbus.Authorize();
+      var page = menu.Firmware;
+      page.TestFile(FirmwareFile());
+      Assert.Equal(Locale.Service.FWSendOK, page.GetType().GetMethod("UpdateFirmware", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(page, null));
+    }
+
     [Fact]
     public void Passwords_ChangeIsTakenByTheNextLogin()
     {
