@@ -167,6 +167,7 @@ namespace NorreTo.Tests
       Modbus.Authorize();
       var page = menu.Firmware;
       page.TestFile(FirmwareFile());
+      Assert.True(Get<Button>(page, "btUpdate").Enabled);
       Assert.Equal(Locale.Service.FWSendOK, page.GetType().GetMethod("UpdateFirmware", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(page, null));
     }
 
