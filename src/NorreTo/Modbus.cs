@@ -22,7 +22,7 @@ namespace NorreTo
     /// The last reply of Request.
     /// </summary>
     public static byte[] data = new byte[256];
-    public static bool scanWndProcEnabled = true;
+    public static bool scanWndProcEnabled;
     public static long bytesSent, bytesRead;
 
     private static readonly object sync = new object();
