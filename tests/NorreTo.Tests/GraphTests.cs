@@ -54,6 +54,9 @@ namespace NorreTo.Tests
     public void Chart_DrawsTheCurveInItsColourWhereItsPeakLies()
     {
       Assert.True(chart.GLOK);
+      // The voltage axis glides to the curves' peak over 20 draws.
+      for (int i = 0; i < 20; i++) graph.DrawCurves();
+      Draw();
       var ua = curves[0];
       int peak = Enumerable.Range(0, ua.Count).OrderByDescending(i => ua.PointsY[i]).First();
       var at = chart.PointToScreen(new Point((int)chart.Axes.Bottom.ValueToScreen(ua.PointsX[peak]),
