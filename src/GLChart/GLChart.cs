@@ -495,11 +495,8 @@ namespace GLChart
         /// </summary>
         int ScreenPoints(SeriesLine l, Axis va, Axis ha)
         {
-            if (xs.Length < l.Count * 2)
-            {
-                xs = new float[l.Count * 2];
-                ys = new float[l.Count * 2];
-            }
+            Grow(ref xs, l.Count * 2);
+            Grow(ref ys, l.Count * 2);
             int n = 0;
             for (int i = 0; i < l.Count; i++)
             {
@@ -559,11 +556,7 @@ namespace GLChart
 
         void Bars(ref int n, SeriesBar b, Axis va, Axis ha, float[] c)
         {
-            if (xs.Length < b.Count)
-            {
-                xs = new float[b.Count];
-                ys = new float[b.Count];
-            }
+            Grow(ref xs, b.Count);
             // Slot: least distance between neighbouring bars, shared by the group.
             float slot = float.MaxValue;
             for (int i = 0; i < b.Count; i++)
@@ -1004,7 +997,6 @@ namespace GLChart
             glBindTexture(GL_TEXTURE_2D, font.Texture);
             RenderTexturedTriagnles(FontVIndex / 4, TextureShader);
             glBindTexture(GL_TEXTURE_2D, 0);
-            glUseProgram(TextureShader);
             glUniform4fv(textureColorLoc, 1, white);
             FontVIndex = 0;
         }
