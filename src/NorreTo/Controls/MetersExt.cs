@@ -98,7 +98,7 @@ namespace NorreTo.Controls
                 }
 
                 TExtRegReport r = default(TExtRegReport);
-                for (int i = 1 + 2; i < n; i += 16)
+                for (int i = 1 + 2; i < n - 2; i += 16)
                 {
                     Transform.CreateStruct(i, ref r);
                     // An entry with non-zero empty marks the end of configured registers; it is
