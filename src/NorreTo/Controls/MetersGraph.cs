@@ -1607,7 +1607,7 @@ namespace NorreTo.Controls {
         case "P": case "Q": case "S": case "T": pr = "0.00"; break;
       }
 
-      // F and T groups export only the fourth meter, as one value column.
+      // F and T groups export one value column: F its fourth meter, T its only one.
       if ((graphMode.name == "F") || (graphMode.name == "T")) {
         hc = 1;
         sr.WriteLine("\"Date\";\"Time\";\"Value\"");
@@ -1623,7 +1623,7 @@ namespace NorreTo.Controls {
         String s = "\"" + t.ToString("dd.MM.yyyy") + "\";";
         s += ("\"" + t.ToString("HH:mm:ss") + ":" + t.Millisecond.ToString("000") + "\";");
         if (hc == 1) {
-          s += ("\"" + metersData.P[3][k].ToString(pr) + "\"");
+          s += ("\"" + metersData.P[graphMode.name == "T" ? 0 : 3][k].ToString(pr) + "\"");
         } else {
           s += ("\"" + metersData.P[0][k].ToString(pr) + "\";");
           s += ("\"" + metersData.P[1][k].ToString(pr) + "\";");
