@@ -214,8 +214,8 @@ namespace NorreTo.Controls
 				highlightRows = true;
 				// This default list is repeated in MiDefaultRows_Click, and the two must match.
 				disabledRows = new List<string>()
-					{ "I1", "U1", "UL1", "P1", "Q1", "S1", "φ(U)", "φ(I)", "φ(PQ)", "φ(UI0/1/2)",
-					"THDq", "THDs", "U0r", "I0r", "P0r", "Q0r", "S0r", "dF/dt", "Pst", "Plt", "B", "Vbat" };
+					{ "I1", "U1", "UL1", "P1", "Q1", "S1", "φ(U)", "φ(I)", "φ(PQ)", "φ(UIz/p/n)",
+					"THDq", "THDs", "Uzr", "Izr", "Pzr", "Qzr", "Szr", "dF/dt", "Pst", "Plt", "B", "Vbat" };
 			}
 		}
 
@@ -326,8 +326,8 @@ namespace NorreTo.Controls
 			// A new list replaces the old one instead of clearing it, which matches the defaults
 			// in Cfg.
 			Config.cfg.meters.disabledRows = new List<string>()
-				{ "I1", "U1", "UL1", "P1", "Q1", "S1", "φ(U)", "φ(I)", "φ(PQ)", "φ(UI0/1/2)",
-				"THDq", "THDs", "U0r", "I0r", "P0r", "Q0r", "S0r", "dF/dt", "Pst", "Plt", "B", "Vbat" };
+				{ "I1", "U1", "UL1", "P1", "Q1", "S1", "φ(U)", "φ(I)", "φ(PQ)", "φ(UIz/p/n)",
+				"THDq", "THDs", "Uzr", "Izr", "Pzr", "Qzr", "Szr", "dF/dt", "Pst", "Plt", "B", "Vbat" };
 			newTable = true;
 			refresh = true;
 			updateTime = DateTime.Now.Subtract(new TimeSpan(0, 0, 1));
