@@ -59,12 +59,13 @@ namespace NorreTo.Controls {
       cbShowUL.Checked = Config.cfg.vectors.showUL;
       cbShowI0.Checked = Config.cfg.vectors.showI0;
       cbShowU0.Checked = Config.cfg.vectors.showU0;
-      // These four are hooked after loading, so setting Checked above does not fire them. I0 and
-      // U0 are hooked in InitializeComponent.
+      // These are hooked after loading, so setting Checked above does not fire them.
       cbRotateVectors.CheckedChanged += Cb_CheckedChanged;
       cbShowI.CheckedChanged += Cb_CheckedChanged;
       cbShowU.CheckedChanged += Cb_CheckedChanged;
       cbShowUL.CheckedChanged += Cb_CheckedChanged;
+      cbShowI0.CheckedChanged += Cb_CheckedChanged;
+      cbShowU0.CheckedChanged += Cb_CheckedChanged;
     }
     private void Cb_CheckedChanged(object sender, EventArgs e) {
       Config.cfg.vectors.rotateVectors = cbRotateVectors.Checked;
@@ -154,7 +155,7 @@ namespace NorreTo.Controls {
       Vector[] vectorsI = { UIvectors[3], UIvectors[4], UIvectors[5] };
       //orient
       if (!Config.cfg.vectors.rotateVectors) {
-        double angle = Vector.AngleBetween(vu1, vectorsU[0]);
+        double angle = Math.Atan2(Vector.CrossProduct(vu1, vectorsU[0]), vu1 * vectorsU[0]) * 180 / Math.PI;
         for (int i = 0; i < 3; i++) {
           vectorsU[i] = VectorRotate(vectorsU[i], -angle);
           vectorsI[i] = VectorRotate(vectorsI[i], -angle);
@@ -252,7 +253,7 @@ namespace NorreTo.Controls {
       if (!Config.cfg.vectors.rotateVectors) {
         // Signed angle in degrees from straight up to the first median. Rotating everything by
         // -angle puts that median at 0°.
-        var angle = Vector.AngleBetween(v0, vectorsCircle[0]);
+        var angle = Math.Atan2(Vector.CrossProduct(v0, vectorsCircle[0]), v0 * vectorsCircle[0]) * 180 / Math.PI;
         for (var i = 0; i < 3; i++) {
           // Two thirds of a median is the corner-to-centroid distance. VectorsNormalize rescales
           // afterwards, so a uniform factor here does not change the drawn size.
@@ -421,7 +422,6 @@ namespace NorreTo.Controls {
             this.cbShowU0.TabIndex = 5;
             this.cbShowU0.Text = "Show vector U0";
             this.cbShowU0.UseVisualStyleBackColor = true;
-            this.cbShowU0.CheckedChanged += new System.EventHandler(this.Cb_CheckedChanged);
             // 
             // cbShowI0
             // 
@@ -434,7 +434,6 @@ namespace NorreTo.Controls {
             this.cbShowI0.TabIndex = 4;
             this.cbShowI0.Text = "Show vector I0";
             this.cbShowI0.UseVisualStyleBackColor = true;
-            this.cbShowI0.CheckedChanged += new System.EventHandler(this.Cb_CheckedChanged);
             // 
             // cbShowUL
             // 
