@@ -126,6 +126,7 @@ namespace NorreTo.Controls
 						dgEnergy.Rows[k].Cells[j].Value = energyCols[i].tariff[k].ToString("#,0.000");
 					// Switches on the energy index i, not the grid column j, so each header keeps
 					// its name and unit after hiding others.
+					string header = dgEnergy.Columns[j].HeaderText;
 					switch (i)
 					{
 						case 0:
@@ -161,6 +162,9 @@ namespace NorreTo.Controls
 						default:
 							break;
 					}
+					// A new header text (e.g. another unit prefix) is not repainted by itself.
+					if (dgEnergy.Columns[j].HeaderText != header)
+						dgEnergy.Invalidate();
 					j++;
 				}
 			}
