@@ -77,8 +77,8 @@ namespace NorreTo
     }
 
     /// <summary>
-    /// Runs a long operation with the wait cursor and shows the text it returns, or the message
-    /// of the exception it throws as an error.
+    /// Runs a long operation with the wait cursor and shows the text it returns, if any, or the
+    /// message of the exception it throws as an error.
     /// </summary>
     public static void RunProcess(Func<string> process)
     {
@@ -95,7 +95,8 @@ namespace NorreTo
         return;
       }
       Cursor.Current = Cursors.Default;
-      Program.Message(message, MessageBoxButtons.OK, MessageBoxIcon.Information);
+      if (message != "")
+        Program.Message(message, MessageBoxButtons.OK, MessageBoxIcon.Information);
     }
 
     /// <summary>
