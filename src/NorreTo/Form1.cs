@@ -319,9 +319,9 @@ namespace NorreTo
             // opened. The 100 ms pause gives them time to do so.
             if (Device.Paths != null && Device.Paths.Length != 0)
             {
-                // This hash must match OpenHash in the receiving instance. OpenHash is computed
-                // from the lowercased path, while here the path is hashed as it stands.
-                var hash = (Device.Paths[selectedDevice]).GetHashCode32();
+                // This hash must match OpenHash in the receiving instance, which is computed
+                // from the lowercased path.
+                var hash = Device.Paths[selectedDevice].ToLower().GetHashCode32();
                 PostMessage(HWND_BROADCAST, WM_ES_FREE_CONNECTION, new IntPtr(PROCESS_ID), new IntPtr(hash));
                 Thread.Sleep(100);
             }
@@ -713,6 +713,8 @@ namespace NorreTo
         /// </summary>
         private void Form1_Resize(object sender, EventArgs e)
         {
+            // InitializeComponent's events would overwrite the saved bounds before they are read.
+            if (!loaded) return;
             if (WindowState == FormWindowState.Maximized)
             {
                 Config.cfg.maximized = true;
