@@ -95,6 +95,8 @@ namespace NorreTo
             languageIndex = c.language == "English" ? 1 : 0;
             cbLanguage.SelectedIndex = languageIndex;
             var zones = TimeZoneInfo.GetSystemTimeZones();
+            // DisplayName is not unique under Mono (bare abbreviations), the Id is.
+            cbTimeZone.DisplayMember = "Id";
             cbTimeZone.Items.AddRange(zones.ToArray());
             cbTimeZone.SelectedIndex = zones.ToList().FindIndex(z => z.Id == cfg.tzInfo.Id);
             // A zone that is not among the system's (e.g. Local under Mono) is offered as it is.
