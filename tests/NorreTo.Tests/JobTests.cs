@@ -15,7 +15,7 @@ namespace NorreTo.Tests
   /// </summary>
   sealed class ProgramRun : IDisposable
   {
-    readonly MeterProcess meter;
+    public readonly MeterProcess meter;
     public readonly Form1 form;
     public readonly Controls.Menu menu;
 
@@ -78,6 +78,57 @@ namespace NorreTo.Tests
       form.GetType().GetMethod("ReadMeters", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, null);
       Assert.Equal(230f, MetersID.Meter(MetersID.ID.Ua), 3);
       Assert.Equal(50f, MetersID.Meter(MetersID.ID.F), 3);
+    }
+
+    [Fact]
+    public void Table_ShowsTheDeviceValuesWithoutTheDefaultHiddenRows()
+    {
+      form.GetType().GetMethod("ReadMeters", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, null);
+      Later(menu.Meters).Print();
+      var table = (System.Data.DataTable)Get<DataGridView>(menu.Meters, "dgMeters").DataSource;
+      var names = table.Rows.Cast<System.Data.DataRow>().Select(r => r[0]).ToList();
+      Assert.Equal((230f).ToString("0.000"), table.Rows[names.IndexOf("U")][1]);
+      Assert.DoesNotContain("Uzr", names);
+      Assert.DoesNotContain("φ(UIz/p/n)", names);
+    }
+
+    [Fact]
+    public void Vectors_KeepASavedShowU0Off()
+    {
+      // As saved: zero-sequence current and voltage both off.
+      Config.cfg.vectors = new MetersVectors.Cfg();
+      menu.ActivateNode(menu.Vectors);
+      Assert.False(Config.cfg.vectors.showU0);
+    }
+
+    [Fact]
+    public void Start_LosingTheMeterShowsConnectionLostAndStops()
+    {
+      string message = null;
+      var start = Get<Button>(form, "btStartTest");
+      using (var boxCloser = new System.Windows.Forms.Timer { Interval = 50 })
+      {
+        boxCloser.Tick += (s, e) =>
+        {
+          foreach (var box in Application.OpenForms.OfType<Form>().Where(f => f != form).ToList())
+          {
+            message = Get<string>(box, "msgbox_text");
+            box.Close();
+          }
+        };
+        boxCloser.Start();
+        start.PerformClick();
+        Assert.Equal(Locale.Form1.BtStop, start.Text);
+        run.meter.Dispose();
+        for (int i = 0; i < 400 && start.Text != Locale.Form1.BtStart; i++)
+        {
+          Thread.Sleep(25);
+          Application.DoEvents();
+        }
+      }
+      Assert.Equal(Locale.Form1.ConnectionLost, message);
+      Assert.Equal(Locale.Form1.BtStart, start.Text);
+      Assert.False(Device.connected);
     }
 
     [Fact]
@@ -182,6 +233,54 @@ namespace NorreTo.Tests
       Assert.Throws<IOException>(() => Modbus.Authorize());
       Config.cfg.pass = "4444";
       Modbus.Authorize();
+    }
+  }
+
+  public class ExternalMeasurementsTests
+  {
+    [Fact]
+    public void External_ListsAllRegistersOverSeveralReplies()
+    {
+      // 17 registers: a reply holds 14, so the page asks twice.
+      using (var run = new ProgramRun(json => json.Replace("\"external\": [",
+          "\"external\": [" + string.Concat(Enumerable.Repeat("{\"extReg\": 9, \"value\": 1.0}, ", 15)))))
+      {
+        var page = ProgramRun.Later(run.menu.MetersExt);
+        page.Read();
+        page.Print();
+        Assert.Equal(17, ProgramRun.Get<DataGridView>(page, "dgMeasExt").Rows.Count);
+      }
+    }
+  }
+
+  public class WindowTests
+  {
+    [Fact]
+    public void Window_BoundsSurviveQuitAndStart()
+    {
+      var saved = Config.FileName;
+      Config.FileName = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + "/config.xml");
+      try
+      {
+        Config.cfg = new Config { top = 50, left = 100, width = 900, height = 650 };
+        for (int i = 0; i < 2; i++)
+        {
+          using (var form = new Form1())
+          {
+            form.Show();
+            Application.DoEvents();
+            Assert.Equal(new System.Drawing.Rectangle(100, 50, 900, 650), form.Bounds);
+            form.Close();
+          }
+          Form1.closed = false;
+          Config.Load();
+        }
+      }
+      finally
+      {
+        Config.FileName = saved;
+        Config.cfg = new Config();
+      }
     }
   }
 

@@ -63,6 +63,7 @@ namespace NorreTo.Tests
 
     public void Dispose()
     {
+      if (process.HasExited) return;
       process.Kill();
       process.WaitForExit();
     }
