@@ -273,8 +273,9 @@ namespace NorreTo
                 }
                 catch (Exception ex)
                 {
-                    btConnect.Enabled = true;
-                    tbPhone.Enabled = true;
+                    ControlsStateSet(true);
+                    btConnect.Text = Locale.Settings.BtConnect;
+                    Text = "CSD -  " + Locale.IO.StatusDisconnected;
                     LogMsg(ex.Message);
                     return;
                 }
@@ -371,7 +372,7 @@ namespace NorreTo
             {
                 if (MessageBox.Show(this, Locale.IO.DisconnectConfirm, "CSD", MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk) == DialogResult.Yes)
                 {
-                    tbLog = null;
+                    LogRef = null;
                     stop = true;
                     close = true;
                     Text = "CSD - " + Locale.IO.StatusConnectCancel + "...";
@@ -396,10 +397,13 @@ namespace NorreTo
             // stores 3.
             Config.cfg.comParity = (ComParity)(cbCOMParity.SelectedIndex + 1);
             Config.cfg.comAddr = (int)udCOMAddr.Value;
-            // uint.Parse throws on empty, negative or non-numeric text, and this also runs from
+            // Empty, negative or non-numeric text keeps the setting as it was; this also runs from
             // FormClosing.
-            Config.cfg.addTimeout = uint.Parse(tbRxTimeout.Text);
-            Config.cfg.modbusTimeout = uint.Parse(tbModbusTimeout.Text);
+            uint timeout;
+            if (uint.TryParse(tbRxTimeout.Text, out timeout))
+                Config.cfg.addTimeout = timeout;
+            if (uint.TryParse(tbModbusTimeout.Text, out timeout))
+                Config.cfg.modbusTimeout = timeout;
             Config.cfg.CsdPhone = tbPhone.Text;
         }
 

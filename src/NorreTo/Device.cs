@@ -83,8 +83,16 @@ namespace NorreTo
 
             private static T CreateStruct<T>(byte[] bytes,int index) where T : struct
             {
-                  T newObject = (T)Marshal.PtrToStructure(Marshal.UnsafeAddrOfPinnedArrayElement(bytes, index), typeof(T));
-                  return newObject;
+                  GCHandle pin = GCHandle.Alloc(bytes, GCHandleType.Pinned);
+                  try
+                  {
+                        T newObject = (T)Marshal.PtrToStructure(Marshal.UnsafeAddrOfPinnedArrayElement(bytes, index), typeof(T));
+                        return newObject;
+                  }
+                  finally
+                  {
+                        pin.Free();
+                  }
             }
             
             /// <summary>
@@ -134,7 +142,7 @@ namespace NorreTo
                   System.Collections.Generic.Dictionary<byte, string> nominalI = new System.Collections.Generic.Dictionary<byte, string>();
                   nominalI.Add(0x05, "57,7/100 " + Locale.Units.V + " (" + Locale.Meters.Max + " 200 " + Locale.Units.V + ")");
                   nominalI.Add(0x17, "230/400 " + Locale.Units.V + " (" + Locale.Meters.Max + " 800 " + Locale.Units.V + ")");
-                  nominalI.Add(0x28, "400/690 " + Locale.Units.V + " (" + Locale.Meters.Max + " 800 " + Locale.Units.V + ")");
+                  nominalI.Add(0x28, "400/690 " + Locale.Units.V + " (" + Locale.Meters.Max + " 1600 " + Locale.Units.V + ")");
                   System.Collections.Generic.Dictionary<byte, string> nominalU = new System.Collections.Generic.Dictionary<byte, string>{
                         {0x05,"100"},
                         {0x17,"400"},
@@ -224,7 +232,7 @@ namespace NorreTo
                   if(info.revision != 0)
                         fw += string.Format(" rev.{0}{1}",info.revision,info.revmod!=0 ? "+" : "");
 
-                  double[] nominals = {0,0.150,0.200,0.225,0.333,1,1.625,2,3.250,4,0,0,0,0,0};
+                  double[] nominals = {0,0.150,0.200,0.225,0.333,1,1.625,2,3.250,4,0,0,0,0,0,0};
 
                   if(info.dsp == 2) {
                         // etNominals packs two decimal digits: tens index the voltage nominal,
@@ -290,8 +298,7 @@ namespace NorreTo
                     float nomU = (float)nominals[(info.etNominals/10)%10];
                     float nomI = (float)nominals[(info.etNominals%10)%10];
                     // Here nominalI and nominalU are reused as sensor indices; %16 keeps them
-                    // inside the 15-entry table only for values below 15, and index 15 would
-                    // throw.
+                    // inside the 16-entry table.
                     float sensU = (float)nominals[(info.nominalI)%16];
                     float sensI = (float)nominals[(info.nominalU)%16];
                     // Divides by the ET nominal; a zero nominal index makes nomU 0 and the result

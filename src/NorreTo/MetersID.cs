@@ -86,7 +86,7 @@ namespace NorreTo {
 		/// shifts every later value.
 		/// </summary>
 		public static float[] Floats = new float[(int)ID.DWs - (int)ID.Ua + 1];
-		public static ulong[] Energies = new ulong[(int)ID.WBsm - (int)ID.Wpp];
+		public static ulong[] Energies = new ulong[(int)ID.WBsm - (int)ID.Wpp + 1];
 		public static Dictionary<UnitsType, string> Formats = new Dictionary<UnitsType, string>() {
 			{ UnitsType.V, "0.000" },
 			{ UnitsType.A, "0.0000" },
@@ -102,6 +102,7 @@ namespace NorreTo {
 			{ UnitsType.Temp, "0.00" },
 			{ UnitsType.DHz, "0.0000" },
 			{ UnitsType.Ts, "0.000" },
+			{ UnitsType.Pcnt, "0.000" },
 			{ UnitsType.None, "0.000" },
 		};
 		public static Dictionary<UnitsType, string> Units = new Dictionary<UnitsType, string>() {
@@ -283,10 +284,11 @@ namespace NorreTo {
 			multU = ku;
 			multI = ki;
 			multP = kp;
-			// Counts decimals of multQuantW / 1000 in its "G" text, split on the current UI
-			// culture's separator. For example, 2 / 1000 = "0.002" gives 3 digits, so the format
-			// is "#,0.000". A whole number or an exponent form with no separator gives "#,0".
-			var str = (multQuantW / 1000).ToString("G").Split(System.Globalization.CultureInfo.CurrentUICulture.NumberFormat.NumberDecimalSeparator[0]);
+			// Counts decimals of multQuantW / 1000 in its "G" text, split on the current culture's
+			// separator, which ToString uses. For example, 2 / 1000 = "0.002" gives 3 digits, so
+			// the format is "#,0.000". A whole number or an exponent form with no separator gives
+			// "#,0".
+			var str = (multQuantW / 1000).ToString("G").Split(System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator[0]);
 			var strintdigits = str.Length == 1 ? 0 : str[1].Length;
 			// More than 12 fractional digits are capped to three decimals.
 			var format = strintdigits <= 0 ? "#,0" : (strintdigits > 12 ? "#,0.000" : "#,0." + new string('0', strintdigits));

@@ -833,10 +833,11 @@ namespace NorreTo
             }
             catch (Exception)
             {
+                received = 0;
             }
 
-            // received still holds 1 if the second read threw, so count is then 2 and goes on to
-            // the slow path.
+            // A second read that threw counts as nothing received, so count is then 1 and the slow
+            // path goes on from offset 1.
             count = received + 1;
 
             // If the first reads produced no complete frame (fewer than 4 bytes or a failed CRC
@@ -935,6 +936,7 @@ namespace NorreTo
             }
             catch (Exception)
             {
+                received = 0;
             }
 
             count = received + 1;

@@ -34,6 +34,7 @@ namespace NorreTo
     private FileStream IOStream;
     private readonly AsyncCallback ReadCallback;
     private readonly AsyncCallback WriteCallback;
+    private readonly System.Threading.Timer timer;
 
     private int ReadTimeout = 500;
     private readonly int ReadTimeoutDefault = 500;
@@ -53,7 +54,7 @@ namespace NorreTo
       // after it starts.
       AutoResetEvent autoEvent = new AutoResetEvent(false);
       IOStarted = false;
-      System.Threading.Timer timer = new System.Threading.Timer(new TimerCallback(ProcessIOTimer), autoEvent, 0, 100);
+      timer = new System.Threading.Timer(new TimerCallback(ProcessIOTimer), autoEvent, 0, 100);
     }
 
     private void ProcessIOTimer(Object stateInfo)
@@ -242,8 +243,9 @@ namespace NorreTo
         HIDData[0] = 1;
         HIDData[1] = 0xff;
         HIDData[2] = 3; // exit bootmode
-        WriteAsync();
-        IOStream.Flush();
+        // A timed-out write has closed the stream through the timer, so only a sent one is flushed.
+        if (WriteAsync())
+          IOStream.Flush();
         return true;
       }
       return false;
@@ -341,6 +343,7 @@ namespace NorreTo
             continue;
           }
 
+          Array.Clear(usbBytes, 0, usbBytes.Length);
           NativeMethods.HidD_GetProductString(hDevice, usbBytes, 256);
           string usbTypeName = "";
           DataTable usbES;

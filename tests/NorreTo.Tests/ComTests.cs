@@ -1,3 +1,4 @@
+using System.Windows.Forms;
 using NorreTo;
 using Xunit;
 
@@ -24,6 +25,25 @@ namespace NorreTo.Tests
         Assert.Throws<System.IO.IOException>(() => Modbus.Request(new byte[] { 1, 0x66, 0x00, 0x80, 0x00, 61 }));
         Device.Close(Modbus.transport);
       }
+    }
+
+    [Fact]
+    public void Csd_APortThatFailsToOpenLeavesTheDialogAsBefore()
+    {
+      Config.cfg = new Config { com = "/dev/no-such-port", addTimeout = 7 };
+      using (var csd = new CSD())
+      {
+        csd.Show();
+        var connect = ProgramRun.Get<Button>(csd, "btConnect");
+        ProgramRun.Get<TextBox>(csd, "tbRxTimeout").Text = "";
+        connect.PerformClick();
+        Assert.Equal(Locale.Settings.BtConnect, connect.Text);
+        Assert.True(connect.Enabled);
+        Assert.True(ProgramRun.Get<Control>(csd, "udCOM").Enabled);
+        Assert.Equal(7u, Config.cfg.addTimeout);
+        csd.Close();
+      }
+      Config.cfg = new Config();
     }
   }
 }

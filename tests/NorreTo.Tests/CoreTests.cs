@@ -57,7 +57,8 @@ namespace NorreTo.Tests
     [Fact]
     public void TcpDevice_InfoTableOfHvMeter()
     {
-      using (var meter = new FakeMeter(r => Meter(HvInfo, r)))
+      // The rest of each reply comes 50 ms after its first byte.
+      using (var meter = new FakeMeter(r => Meter(HvInfo, r)) { Pause = 50 })
       {
         var table = ReadInfo(meter);
         Assert.Equal("TALBEZO-HV400-220-A2E4-02A", Row(table, Locale.IO.InfoID));
@@ -87,6 +88,9 @@ namespace NorreTo.Tests
         Assert.Null(Row(table, Locale.IO.InfoKI));
         Assert.Null(Row(table, Locale.IO.InfoConnectionName));
       }
+      et[16] = 15;                                            // sensor index 15
+      using (var meter = new FakeMeter(r => Meter(et, r)))
+        Assert.Equal(Locale.IO.InfoSensorNotSet, Row(ReadInfo(meter), Locale.IO.InfoSensorI));
     }
 
     [Fact]
@@ -101,6 +105,8 @@ namespace NorreTo.Tests
         Assert.Equal(0x1234, BitConverter.ToUInt16(Modbus.data, 3));
         Assert.Equal(5, Modbus.Request(new byte[] { 1, 0x67, 0, 0, 0, 0, 0, 0 }));
         Assert.Equal(2, Modbus.data[2]);
+        meter.Pause = 50;
+        Assert.Equal(7, Modbus.Request(new byte[] { 1, 0x64, 0, 0, 0, 1 }));
         Modbus.transport.Close();
       }
     }

@@ -10,13 +10,15 @@ namespace NorreTo.Tests
   /// <summary>
   /// A device on 127.0.0.1 for the transport tests: it answers the text handshake, then passes
   /// each Modbus frame (without CRC) to the handler and sends back its reply with a CRC. A null
-  /// reply sends nothing; Raw replies go out as they are.
+  /// reply sends nothing; Raw replies go out as they are. With a Pause (ms), the rest of a reply
+  /// follows its first byte that much later.
   /// </summary>
   sealed class FakeMeter : IDisposable
   {
     readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
     readonly Func<byte[], byte[]> handler;
     public bool Raw;
+    public int Pause;
 
     public FakeMeter(Func<byte[], byte[]> handler)
     {
@@ -59,7 +61,10 @@ namespace NorreTo.Tests
               var reply = handler(request);
               if (reply == null) continue;
               if (!Raw) reply = WithCrc(reply);
-              stream.Write(reply, 0, reply.Length);
+              int first = Pause > 0 ? 1 : 0;
+              stream.Write(reply, 0, first);
+              Thread.Sleep(Pause);
+              stream.Write(reply, first, reply.Length - first);
             }
           }
         }
