@@ -108,6 +108,7 @@ namespace NorreTo
         /// naming a level, so they stay correct whatever level a command needs.
         /// </summary>
         public string PassEmpty = "Пустой пароль запрещен!";
+        public string PassTooLong = "Пароль длиннее 32 байт!";
         public string PassAccessLevel = "Недостаточный уровень доступа!";
         public string PassSetError = "Не удалось задать пароль!";
         public string PassSetOK = "Пароль установлен";

@@ -322,7 +322,7 @@ namespace NorreTo
             // "nd" gives "2nd". Every other number uses EndingOther.
             Locale.Harmonics.EndingFirst = "st";
             Locale.Harmonics.EndingSecond = "nd";
-            Locale.Harmonics.EndginThird = "th";
+            Locale.Harmonics.EndginThird = "rd";
             Locale.Harmonics.EndingOther = "th";
 
             // Each template from here on holds %H exactly once. Translations must keep the token
@@ -541,7 +541,7 @@ namespace NorreTo
             Locale.Meters.Diag = "Diagnostics";
             Locale.Meters.Reserv = "Reserve";
 	        // Values for a 200 ms interval.
-	        Locale.Meters.DWp = "200 ms active power";
+	        Locale.Meters.DWp = "200 ms active energy";
             Locale.Meters.DWq = "200 ms reactive energy";
             Locale.Meters.DWs = "200 ms total energy";
 	        // Energy registers. The p/m suffix marks direct and reverse flow, and Wq1 to Wq4 are
@@ -854,6 +854,7 @@ namespace NorreTo
             // Password dialog texts and the three strength grades.
             Locale.Service.PassConfirmMismatch = "Passwords mismatch!";
             Locale.Service.PassEmpty = "Empty password not allowed!";
+            Locale.Service.PassTooLong = "Password is longer than 32 bytes!";
             Locale.Service.PassAccessLevel = "Insufficient access level!";
             Locale.Service.PassSetError = "Failed to set password!";
             Locale.Service.PassSetOK = "Password is updated";

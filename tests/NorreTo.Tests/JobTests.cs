@@ -135,9 +135,17 @@ namespace NorreTo.Tests
     public void Harmonics_FillTableAndBars()
     {
       Later(form).UpdateHarmonics(false);
-      Assert.Equal(229.94f, menu.Harmonics.U[0][0], 2);
-      Assert.Equal(4.6f, menu.Harmonics.U[0][4], 2);
+      var table = menu.Harmonics;
+      Assert.Equal(229.94f, table.U[0][0], 2);
+      Assert.Equal(4.6f, table.U[0][4], 2);
       Assert.Equal(100f, menu.HarmonicBars.amplitudes[0][0], 1);
+      // Balanced star: the positive sequence angle φUI1 is the phase angle φUIa.
+      Assert.Equal(table.Harmonics[24].values[0], table.Harmonics[28].values[0], 2);
+      // With Ua at 30°, interharmonic 2.5 (index 52) at 75° is in phase with it.
+      table.fiU[0][0] = 30;
+      table.fiU[0][52] = 75;
+      table.CalcStar();
+      Assert.Equal(0f, table.fiU[0][52], 2);
     }
 
     [Fact]
@@ -226,10 +234,13 @@ namespace NorreTo.Tests
     public void Passwords_ChangeIsTakenByTheNextLogin()
     {
       var page = new Controls.Service.Passwords();
+      var setPass = page.GetType().GetMethod("SetPass", BindingFlags.Instance | BindingFlags.NonPublic);
+      Get<TextBox>(page, "tbPass").Text = Get<TextBox>(page, "tbPassConfirm").Text = new string('4', 33);
+      Assert.Equal(Locale.Service.PassTooLong, Assert.Throws<TargetInvocationException>(() => setPass.Invoke(page, null)).InnerException.Message);
       Get<TextBox>(page, "tbPass").Text = "4444";
       Get<TextBox>(page, "tbPassConfirm").Text = "4444";
       Get<ComboBox>(page, "cbAccessLevel").SelectedIndex = 0;
-      Assert.Equal(Locale.Service.PassSetOK, page.GetType().GetMethod("SetPass", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(page, null));
+      Assert.Equal(Locale.Service.PassSetOK, setPass.Invoke(page, null));
       Assert.Throws<IOException>(() => Modbus.Authorize());
       Config.cfg.pass = "4444";
       Modbus.Authorize();
@@ -241,14 +252,26 @@ namespace NorreTo.Tests
     [Fact]
     public void External_ListsAllRegistersOverSeveralReplies()
     {
-      // 17 registers: a reply holds 14, so the page asks twice.
+      // 17 registers: a reply holds 14, so the page asks twice. The device clock is in July.
+      var july = new DateTime(DateTime.UtcNow.Year, 7, 1, 12, 0, 0, DateTimeKind.Utc);
+      var offset = (long)(july - DateTime.UtcNow).TotalMilliseconds;
       using (var run = new ProgramRun(json => json.Replace("\"external\": [",
-          "\"external\": [" + string.Concat(Enumerable.Repeat("{\"extReg\": 9, \"value\": 1.0}, ", 15)))))
+          "\"external\": [" + string.Concat(Enumerable.Repeat("{\"extReg\": 9, \"value\": 1.0}, ", 15)))
+          .Replace("\"offsetMs\": 0", "\"offsetMs\": " + offset)))
       {
+        // UTC+2, and UTC+3 from April to October.
+        var rule = TimeZoneInfo.AdjustmentRule.CreateAdjustmentRule(new DateTime(1900, 1, 1), new DateTime(2100, 1, 1),
+            TimeSpan.FromHours(1), TimeZoneInfo.TransitionTime.CreateFixedDateRule(new DateTime(1, 1, 1, 3, 0, 0), 4, 1),
+            TimeZoneInfo.TransitionTime.CreateFixedDateRule(new DateTime(1, 1, 1, 4, 0, 0), 10, 1));
+        Config.cfg.tzInfo = TimeZoneInfo.CreateCustomTimeZone("Summer", TimeSpan.FromHours(2), "Summer", "Winter", "Summer", new[] { rule });
         var page = ProgramRun.Later(run.menu.MetersExt);
         page.Read();
         page.Print();
-        Assert.Equal(17, ProgramRun.Get<DataGridView>(page, "dgMeasExt").Rows.Count);
+        var grid = ProgramRun.Get<DataGridView>(page, "dgMeasExt");
+        Assert.Equal(17, grid.Rows.Count);
+        var shown = (string)grid.Rows[0].Cells[5].Value;
+        var time = DateTime.Parse(shown.Substring(0, shown.LastIndexOf(':')));
+        Assert.InRange((time - july.AddHours(3)).TotalMinutes, -2, 2);
       }
     }
   }

@@ -444,6 +444,9 @@ namespace NorreTo.Controls
 			for (int k = 0; k < 3; k++) glBarsHighlight[k].Visible = false;
 			lastPoint = -1;
 			ToolTipVisible = false;
+			// Backdated like a hover, so the 50 ms throttle does not keep the cleared tooltip on
+			// screen.
+			graphUpdate = DateTime.Now.Subtract(new TimeSpan(0, 0, 1));
 			DrawHarmonics();
 		}
 
@@ -462,6 +465,7 @@ namespace NorreTo.Controls
 				for (int k = 0; k < 3; k++) glBarsHighlight[k].Visible = false;
 				lastPoint = -1;
 				ToolTipVisible = false;
+				graphUpdate = DateTime.Now.Subtract(new TimeSpan(0, 0, 1));
 				DrawHarmonics();
 				return;
 			}
@@ -627,7 +631,8 @@ namespace NorreTo.Controls
 			// item text in any locale.
 			string val = cbLogMin.Text.Replace(".", NumberDecimalSeparator).Replace(",", NumberDecimalSeparator); 
 			cfg.harmonicBars.logMin = double.Parse(val);
-			if (cblogarithmic.Checked)
+			// The angle view keeps its own axis range.
+			if (cblogarithmic.Checked && !rbPhase.Checked)
 			{
 				glChart1.Axes.Left.Minimum = double.Parse(val);
 			}

@@ -314,9 +314,10 @@ namespace NorreTo.Controls {
         /// <param name="v2">Вектор 2</param>
         /// <returns></returns>
         double VectorsGetAngle(Vector v1, Vector v2) {
-            // This is the angle of v2 minus the angle of v1. It is not wrapped, so the result can
-            // be anywhere from -360 to 360. For example, 170 and -170 give -340.
-            return VectorAngle(v2) - VectorAngle(v1);
+            // This is the angle of v2 minus the angle of v1, folded into -180..180. For example,
+            // 170 and -170 give -340, which is folded to 20.
+            double a = VectorAngle(v2) - VectorAngle(v1);
+            return a < -180 ? a + 360 : a > 180 ? a - 360 : a;
         }
 
         /// <summary>
@@ -373,16 +374,18 @@ namespace NorreTo.Controls {
             // computed, and the upper half of each values array keeps whatever it held before.
             int count = this.showIntergarmonics ? 100 : 50;
 
-            // This is the phase of index 0 of phase A voltage. Every phase at index j is shifted
-            // by start·(j+1), so that this reference becomes 0 and the other phases are relative
-            // to it. For example, with start=30 the value at j=2 is reduced by 90.
+            // This is the phase of index 0 of phase A voltage. Every phase is shifted by start
+            // times its order (j+1 for a harmonic, j-49.5 for an interharmonic), so that this
+            // reference becomes 0 and the other phases are relative to it. For example, with
+            // start=30 the value at j=2 is reduced by 90, and at j=52 (order 2.5) by 75.
             float start = this.fiU[0][0];
 
             // This must run before the Cartesian conversion below, which reads the adjusted
             // angles. It also runs only once per fill, because the arrays are changed in place.
             for (int i = 0; i < 3; i++) {
                 for (int j = 0; j < count; j++) {
-                    this.fiU[i][j] -= start * (j + 1);
+                    float order = j < 50 ? j + 1 : j - 49.5f;
+                    this.fiU[i][j] -= start * order;
                     // In C#, % keeps the sign of the dividend, so the result is in -360..360. The
                     // two checks below fold it into -180..180. For example, -300 becomes 60.
                     this.fiU[i][j] = this.fiU[i][j] % 360;
@@ -393,7 +396,7 @@ namespace NorreTo.Controls {
                         this.fiU[i][j] -= 360;
                     }
 
-                    this.fiI[i][j] -= start * (j + 1);
+                    this.fiI[i][j] -= start * order;
                     this.fiI[i][j] = this.fiI[i][j] % 360;
                     if (this.fiI[i][j] < -180) {
                         this.fiI[i][j] += 360;
@@ -572,11 +575,11 @@ namespace NorreTo.Controls {
                 this.Harmonics[59].values[j] = Cutoff(this.Harmonics[46].values[j] > 0.001f, this.Harmonics[45].values[j] / this.Harmonics[46].values[j]);
                 this.Harmonics[60].values[j] = Cutoff(this.Harmonics[46].values[j] > 0.001f, this.Harmonics[47].values[j] / this.Harmonics[46].values[j]);
 
-                // A sequence angle needs both its voltage and current above threshold. These
-                // angles are not wrapped, so they can exceed ±180.
-                this.Harmonics[27].values[j] = Cutoff(this.Harmonics[42].values[j] > 0.005f && this.Harmonics[45].values[j] > 0.001f, (float)VectorsGetAngle(vU0[j], vI0[j]));
-                this.Harmonics[28].values[j] = Cutoff(this.Harmonics[43].values[j] > 0.005f && this.Harmonics[46].values[j] > 0.001f, (float)VectorsGetAngle(vU1[j], vI1[j]));
-                this.Harmonics[29].values[j] = Cutoff(this.Harmonics[44].values[j] > 0.005f && this.Harmonics[47].values[j] > 0.001f, (float)VectorsGetAngle(vU2[j], vI2[j]));
+                // A sequence angle needs both its voltage and current above threshold. Like the
+                // per-phase UI angle, it is the voltage angle minus the current angle.
+                this.Harmonics[27].values[j] = Cutoff(this.Harmonics[42].values[j] > 0.005f && this.Harmonics[45].values[j] > 0.001f, (float)VectorsGetAngle(vI0[j], vU0[j]));
+                this.Harmonics[28].values[j] = Cutoff(this.Harmonics[43].values[j] > 0.005f && this.Harmonics[46].values[j] > 0.001f, (float)VectorsGetAngle(vI1[j], vU1[j]));
+                this.Harmonics[29].values[j] = Cutoff(this.Harmonics[44].values[j] > 0.005f && this.Harmonics[47].values[j] > 0.001f, (float)VectorsGetAngle(vI2[j], vU2[j]));
             }
         }
 
@@ -1039,6 +1042,7 @@ namespace NorreTo.Controls {
                     float num = this.showIntergarmonics ? (e.RowIndex + 1) / 2.0f : (e.RowIndex + 1);
                     e.Graphics.DrawString(num.ToString("0.#"), this.dgHarmonics.Font, fore, p, format);
                 }
+                back.Dispose(); haBack.Dispose(); hiBack.Dispose(); fore.Dispose(); format.Dispose();
                 e.Handled = true;
             } else
 
@@ -1047,6 +1051,7 @@ namespace NorreTo.Controls {
                         System.Drawing.Brush back = new System.Drawing.SolidBrush(System.Drawing.Color.LightGreen);
 
                         e.Graphics.FillRectangle(back, e.CellBounds);
+                        back.Dispose();
 
                         e.PaintContent(e.CellBounds);
 

@@ -311,12 +311,12 @@ namespace NorreTo.Controls
                     components.Dispose();
                 }
                 // Only pages that were actually built are disposed; reading Value on an uncreated
-                // Lazy here would build it just to dispose it. A failed page holds null, so
-                // Value.Dispose would throw on it.
+                // Lazy here would build it just to dispose it. A failed page holds null and is
+                // skipped.
                 foreach (var item in menu)
                 {
                     if (item.Value.IsValueCreated)
-                        item.Value.Value.Dispose();
+                        item.Value.Value?.Dispose();
                 }
             }
             base.Dispose(disposing);
@@ -343,6 +343,8 @@ namespace NorreTo.Controls
             }
             if (emptyNode && e.Node.Nodes != null && e.Node.Nodes.Count > 0)
             {
+                while (empty.Controls.Count > 0)
+                    empty.Controls[0].Dispose();
                 empty.Controls.Clear();
                 empty.Padding = new Padding(3);
                 foreach (TreeNode node in e.Node.Nodes)
@@ -399,6 +401,7 @@ namespace NorreTo.Controls
             imgRect.Width = pText.Width;
             imgRect.Height = pText.Height;
             e.Graphics.DrawImage(pText, imgRect);
+            pText.Dispose();
         }
     }
 }

@@ -186,9 +186,10 @@ namespace NorreTo.Controls
             {
                 for (int i = 0; i < this.usedRegsCount; i++)
                 {
-                    // Time is seconds since 1970 UTC shifted to the configured zone; ms is
-                    // appended after a colon, e.g. sec 60 gives 00:01:00 UTC plus the offset.
-                    DateTime t = DateTime.SpecifyKind(new DateTime(1970, 1, 1), DateTimeKind.Utc);
+                    // Time is seconds since 1970 UTC shifted to the configured zone with the offset
+                    // of that moment; ms is appended after a colon, e.g. sec 60 gives 00:01:00 UTC
+                    // plus the offset.
+                    DateTime t = DateTime.SpecifyKind(new DateTime(1970, 1, 1), DateTimeKind.Utc).AddSeconds(regTable[i].sec);
                     t = TimeZoneInfo.ConvertTime(t, Config.cfg.tzInfo);
                     // fill data
                     this.dgMeasExt.Rows[i].Cells[0].Value = (this.regTable[i].index + 1);
@@ -200,7 +201,7 @@ namespace NorreTo.Controls
                     this.dgMeasExt.Rows[i].Cells[3].Value = this.regTable[i].quality == 0 ? "INVALID" : "OK";
                     this.dgMeasExt.Rows[i].Cells[4].Value = this.regTable[i].value;
                     this.dgMeasExt.Rows[i].Cells[5].Value = string.Format("{0}:{1:N0}",
-                            t.AddSeconds(regTable[i].sec), regTable[i].ms);
+                            t, regTable[i].ms);
                     Color clr = this.regTable[i].quality == 0 ? Color.FromArgb(255, 16, 16) : Color.FromArgb(16, 255, 16);
                     this.dgMeasExt.Rows[i].Cells[3].Style.BackColor          = clr;
                     this.dgMeasExt.Rows[i].Cells[3].Style.SelectionBackColor = clr;

@@ -1156,8 +1156,8 @@ namespace NorreTo.Controls {
       metersData.P[3][index] = float.NaN;
       metersData.LastRx = 0;
       metersData.LastTx = 0;
-      metersData.time[index] = DateTime.Now.ToOADate();
-      metersData.LastNetTime = DateTime.Now.ToOADate();
+      metersData.time[index] = DateTime.UtcNow.ToOADate();
+      metersData.LastNetTime = DateTime.UtcNow.ToOADate();
 
       // The slot is written before count and index move under the lock, so a reader that uses
       // count never sees a half-written row.

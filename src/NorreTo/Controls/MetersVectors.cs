@@ -175,7 +175,7 @@ namespace NorreTo.Controls {
       //draw
       string[] namesU = { "Ua", "Ub", "Uc" };
       string[] namesI = { "Ia", "Ib", "Ic" };
-      var brush = new SolidBrush(Color.Black);
+      brush.Color = Color.Black;
       for (int i = 0; i < 3; i++) {
         double len = vectorsU[i].Length;
         if (len >= 4 && Config.cfg.vectors.showU) {
@@ -269,7 +269,7 @@ namespace NorreTo.Controls {
       //draw
       string[] namesU = { "Uab", "Ubc", "Uca" };
       string[] namesI = { "Ia", "Ib", "Ic" };
-      var brush = new SolidBrush(Color.Black);
+      brush.Color = Color.Black;
       for (int i = 0; i < 3; i++) {
         // Each side is rebuilt from consecutive normalized points, so sides and currents share the
         // scale of vectorsCircle.
@@ -310,7 +310,7 @@ namespace NorreTo.Controls {
       // DrawGrid leaves the pen dashed, so the style, arrow cap and width are reset before the
       // vectors.
       pen.DashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
-      pen.CustomEndCap = new System.Drawing.Drawing2D.AdjustableArrowCap(3, 5f);
+      using (var cap = new System.Drawing.Drawing2D.AdjustableArrowCap(3, 5f)) pen.CustomEndCap = cap;
       pen.Width = 2.0f;
       if (Device.info.triangle)
         DrawVectorsTriangle();
@@ -327,7 +327,7 @@ namespace NorreTo.Controls {
       using (var bufferGraphics = BufferedGraphicsManager.Current.Allocate(e.Graphics, e.ClipRectangle)) {
         // Clipping to the whole client area lets the full picture be redrawn even when only part
         // of it was invalidated.
-        bufferGraphics.Graphics.Clip = new Region(pictureBox1.ClientRectangle);
+        bufferGraphics.Graphics.SetClip(pictureBox1.ClientRectangle);
         graphics = bufferGraphics.Graphics;
         graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
         DrawVectorsPaint();

@@ -197,7 +197,7 @@ namespace NorreTo.Controls.Diagnostic
 				// state. A clientIndex of 0 marks the socket itself rather than a client slot.
 				if(PROTOCOL == 0x01)	// udp
 				{
-					lan = info.clientIndex == 0 || info.state > 0 ? LANID[LANOPEN] : LANID[LANCFG];
+					lan = lanid(info.clientIndex != 0 && info.state == 0);
 					state = info.clientIndex == 0 ? "-" : info.state == 0 ? "Closed" :
 						String.Format("Open {0}s", info.state);
 					client = info.state == 0 ? "-" : String.Format("{0}:{1}",

@@ -127,7 +127,7 @@ namespace NorreTo.Controls.Service
                     stopWatch.Stop();
                     // The first timing fills the whole ring, so the median is not pulled down by
                     // empty slots.
-                    if (k == fwStart && l == 0)
+                    if (num == 0)
                     {
                         for (int i = 0; i < avTime.Length; i++) avTime[i] = stopWatch.ElapsedTicks;
                     }

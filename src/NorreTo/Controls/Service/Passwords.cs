@@ -20,6 +20,10 @@ namespace NorreTo.Controls.Service
 			if (password == "") {
 				throw new IOException(Locale.Service.PassEmpty);
 			}
+			// The password field of the request holds 32 bytes.
+			if (Encoding.Default.GetByteCount(password) > 32) {
+				throw new IOException(Locale.Service.PassTooLong);
+			}
 
 			if ((cbAccessLevel.SelectedIndex + 1) > Config.cfg.accessLevel) {
 				throw new IOException(Locale.Service.PassAccessLevel + "\r\n" + Locale.Service.PassAccessLevelUp);
