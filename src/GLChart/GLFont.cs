@@ -161,7 +161,10 @@ namespace GLChart
             // Atlases wider than 2048 pixels are rejected. Example: 13 cells with height 20 gives
             // 260 pixels.
             if (Texsize > 2048)
+            {
+                font.Dispose();
                 throw new Exception(string.Format("Too big font! ({0} {1} -> {2}x{3})", name, size, Texsize, Texsize));
+            }
 
             var b = new Bitmap(sectionCount * Height, sectionCount * Height, PixelFormat.Format32bppArgb);
             var G = Graphics.FromImage(b);
@@ -170,13 +173,14 @@ namespace GLChart
             var BRT = new SolidBrush(Color.Transparent);
             G.FillRectangle(BRT, 0, 0, sectionCount * Height - 1, sectionCount * Height - 1);
             int index = 0;
+            BRT.Dispose();
             BRT = new SolidBrush(Color.White);
 
             // The HFONT must be selected into the DC before asking GDI for ABC widths and kerning.
             // The DC has to be released before drawing with Graphics again.
             var hDC = G.GetHdc();
             var hFont = font.ToHfont();
-            SelectObject(hDC, hFont);
+            var hOldFont = SelectObject(hDC, hFont);
 
             foreach (var range in ranges)
             {
@@ -209,6 +213,7 @@ namespace GLChart
             
             LoadKerning(hDC);
 
+            SelectObject(hDC, hOldFont);
             DeleteObject(hFont);
             G.ReleaseHdc(hDC);
 
@@ -224,6 +229,10 @@ namespace GLChart
                 G.DrawString($"{gi.symbol}", font, BRT, x - Height / 6 - gi.preOffset + 1, y);
             }
             Texture = b.GLCreateTexture();
+            BRT.Dispose();
+            G.Dispose();
+            b.Dispose();
+            font.Dispose();
         }
 
         public GLFont(string name, float size, FontStyle style, GraphicsUnit unit) :
