@@ -23,9 +23,9 @@ namespace NorreTo
       // Build 10 and Revision 100 give the base date plus 10 days, 200 seconds past midnight.
       v = Assembly.GetExecutingAssembly().GetName().Version;
       DateTime d;
-      DateTime null0 = new DateTime(2000, 1, 1);
-      null0 = null0.AddDays(v.Build);
-      d = null0.AddSeconds((double)(v.Revision * 2));
+      DateTime baseDate = new DateTime(2000, 1, 1);
+      baseDate = baseDate.AddDays(v.Build);
+      d = baseDate.AddSeconds(v.Revision * 2);
       rev = Revision.revision;
       // A nonzero revmod appends "+" to the revision number.
       modstr = Revision.revmod == 0 ? "" : "+";
