@@ -138,21 +138,21 @@ namespace NorreTo
                   info = CreateStruct<TALBEZOInfo>(data, 3); 
                   table.Columns.Add("name");
                   table.Columns.Add("value");
-                  string Locale_inst_cmMaximum = Locale.IO.InfoPQC;
-                  System.Collections.Generic.Dictionary<byte, string> nominalI = new System.Collections.Generic.Dictionary<byte, string>();
-                  nominalI.Add(0x05, "57,7/100 " + Locale.Units.V + " (" + Locale.Meters.Max + " 200 " + Locale.Units.V + ")");
-                  nominalI.Add(0x17, "230/400 " + Locale.Units.V + " (" + Locale.Meters.Max + " 800 " + Locale.Units.V + ")");
-                  nominalI.Add(0x28, "400/690 " + Locale.Units.V + " (" + Locale.Meters.Max + " 1600 " + Locale.Units.V + ")");
+                  string pqc = Locale.IO.InfoPQC;
+                  System.Collections.Generic.Dictionary<byte, string> nominalUTexts = new System.Collections.Generic.Dictionary<byte, string>();
+                  nominalUTexts.Add(0x05, "57,7/100 " + Locale.Units.V + " (" + Locale.Meters.Max + " 200 " + Locale.Units.V + ")");
+                  nominalUTexts.Add(0x17, "230/400 " + Locale.Units.V + " (" + Locale.Meters.Max + " 800 " + Locale.Units.V + ")");
+                  nominalUTexts.Add(0x28, "400/690 " + Locale.Units.V + " (" + Locale.Meters.Max + " 1600 " + Locale.Units.V + ")");
                   System.Collections.Generic.Dictionary<byte, string> nominalU = new System.Collections.Generic.Dictionary<byte, string>{
                         {0x05,"100"},
                         {0x17,"400"},
                         {0x28,"690"}
                   };
                   System.Collections.Generic.Dictionary<byte, string> accuracy = new System.Collections.Generic.Dictionary<byte, string>{
-                        { 0x00,"02A - Wp: 0.2S, Wq: 0.5, " + Locale_inst_cmMaximum + " A" },
-                        { 0x01,"02S - Wp: 0.2S, Wq: 0.5, " + Locale_inst_cmMaximum + " S" },
-                        { 0x02,"05A - Wp: 0.5S, Wq: 1.0, " + Locale_inst_cmMaximum + " A" },
-                        { 0x03,"05S - Wp: 0.5S, Wq: 1.0, " + Locale_inst_cmMaximum + " S" },
+                        { 0x00,"02A - Wp: 0.2S, Wq: 0.5, " + pqc + " A" },
+                        { 0x01,"02S - Wp: 0.2S, Wq: 0.5, " + pqc + " S" },
+                        { 0x02,"05A - Wp: 0.5S, Wq: 1.0, " + pqc + " A" },
+                        { 0x03,"05S - Wp: 0.5S, Wq: 1.0, " + pqc + " S" },
                   };
                   System.Collections.Generic.Dictionary<byte, string> accSuffixes = new System.Collections.Generic.Dictionary<byte, string>{
                         { 0x00,"-02A" },
@@ -222,9 +222,9 @@ namespace NorreTo
                   // Hardware is stored as a two-digit decimal, e.g. 23 gives "2.3".
                   string hw = string.Format("{0}.{1}",info.hardware/10,info.hardware%10);
                   string sup61850 = (info.mod & Device.ModSupport61850) != 0 ? Locale.IO.InfoYes : Locale.IO.InfoNo;
-                  string nominalI_uA = info.nominalI == 5 ? "1/5 A (" + Locale.Meters.Max + " 10 A)" : "-";
+                  string nominalIText = info.nominalI == 5 ? "1/5 A (" + Locale.Meters.Max + " 10 A)" : "-";
                   // The voltage text is looked up by nominalU, so an unknown code shows "-".
-                  string nominalI_uAMo = DictFind(nominalI,info.nominalU,"-");
+                  string nominalUText = DictFind(nominalUTexts,info.nominalU,"-");
                   string frequency = info.nominalF == 50 ? "50 " + Locale.Units.Hz : info.nominalF == 60 ? "60 " + Locale.Units.Hz : "-";
                   string supplyVoltage = info.power < supply.Length ? supply[info.power] : "-";
                   string etSuffix = "";
@@ -260,8 +260,8 @@ namespace NorreTo
                               nomI *= 1000;
                         }
 
-                        nominalI_uA = string.Format("{0} {1} ({2} {3} {4})",nomU,unitU,Locale.Meters.Max,nomU*lu,unitU);
-                        nominalI_uAMo = string.Format("{0} {1} ({2} {3} {4})",nomI,unitI,Locale.Meters.Max,nomI*li,unitI);
+                        nominalIText = string.Format("{0} {1} ({2} {3} {4})",nomU,unitU,Locale.Meters.Max,nomU*lu,unitU);
+                        nominalUText = string.Format("{0} {1} ({2} {3} {4})",nomI,unitI,Locale.Meters.Max,nomI*li,unitI);
 
                         if((info.mod & Device.ModEtM12)!=0) etSuffix = "-M12";
                         else if((info.mod & Device.ModEtAbb)!=0) etSuffix = "-R";
@@ -272,8 +272,8 @@ namespace NorreTo
                             etSuffix += string.Format("-K{0}{1}",lu,li);
                   }
                   if(info.dsp == 3) {
-                        nominalI_uA = string.Format("{0} A", 5 * info.KI);
-                        nominalI_uAMo = string.Format("{0} {1}", 100 * info.KU, Locale.Units.V);
+                        nominalIText = string.Format("{0} A", 5 * info.KI);
+                        nominalUText = string.Format("{0} {1}", 100 * info.KU, Locale.Units.V);
                   }
 
                   info.ID = Locale.Brand.DeviceName + "-" + type + "-" + suffix + "-" + iface +  DictFind(accSuffixes,info.accuracy,"") + etSuffix;
@@ -328,8 +328,8 @@ namespace NorreTo
                     }
                 }
 
-                  table.Rows.Add(Locale.IO.InfoNominalI,nominalI_uA);
-                  table.Rows.Add(Locale.IO.InfoNominalU,nominalI_uAMo);
+                  table.Rows.Add(Locale.IO.InfoNominalI,nominalIText);
+                  table.Rows.Add(Locale.IO.InfoNominalU,nominalUText);
                   table.Rows.Add(Locale.IO.InfoNominalF,frequency);
                   if (info.dsp != (byte)TALBEZOType.SV)
                         table.Rows.Add(Locale.IO.InfoAccuracy,DictFind(accuracy,info.accuracy,"-"));
