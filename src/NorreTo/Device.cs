@@ -234,7 +234,7 @@ namespace NorreTo
 
                   double[] nominals = {0,0.150,0.200,0.225,0.333,1,1.625,2,3.250,4,0,0,0,0,0,0};
 
-                  if(info.dsp == 2) {
+                  if(info.dsp == (int)TALBEZOType.ET) {
                         // etNominals packs two decimal digits: tens index the voltage nominal,
                         // units the current nominal, e.g. 47 gives nomU 0.333 and nomI 1.625.
                         // Indices stay within 0..9, inside the table.
@@ -271,7 +271,7 @@ namespace NorreTo
                         if(limits != 0x22)
                             etSuffix += string.Format("-K{0}{1}",lu,li);
                   }
-                  if(info.dsp == 3) {
+                  if(info.dsp == (int)TALBEZOType.SV) {
                         nominalIText = string.Format("{0} A", 5 * info.KI);
                         nominalUText = string.Format("{0} {1}", 100 * info.KU, Locale.Units.V);
                   }
@@ -294,7 +294,7 @@ namespace NorreTo
                   table.Rows.Add(Locale.IO.InfoHW,hw);
                   table.Rows.Add(Locale.IO.InfoSupport61850,sup61850);
 
-                if(info.dsp == 2 && info.software >= 0x01030000) {
+                if(info.dsp == (int)TALBEZOType.ET && info.software >= 0x01030000) {
                     float nomU = (float)nominals[(info.etNominals/10)%10];
                     float nomI = (float)nominals[(info.etNominals%10)%10];
                     // Here nominalI and nominalU are reused as sensor indices; %16 keeps them
@@ -333,7 +333,7 @@ namespace NorreTo
                   table.Rows.Add(Locale.IO.InfoNominalF,frequency);
                   if (info.dsp != (byte)TALBEZOType.SV)
                         table.Rows.Add(Locale.IO.InfoAccuracy,DictFind(accuracy,info.accuracy,"-"));
-                if (info.dsp == 1 || (info.dsp == 2 && info.software < 0x01030000)) {
+                if (info.dsp == (int)TALBEZOType.HV || (info.dsp == (int)TALBEZOType.ET && info.software < 0x01030000)) {
                         table.Rows.Add(Locale.IO.InfoKI, info.KI.ToString());
                         table.Rows.Add(Locale.IO.InfoKU, info.KU.ToString());
                   }

@@ -584,7 +584,7 @@ namespace NorreTo
 
             // Flag bit 0 means the device also reports a connection name, which is fetched over
             // the same connection before it is closed.
-            if ((info.flags & 0x01) != 0)
+            if ((info.flags & Device.FlagConnNameDefined) != 0)
             {
                 info.ConnectionInfo = GetConnNameThread(cl);
                 table.Rows.Add(new object[] { Locale.IO.InfoConnectionName, info.ConnectionInfo });

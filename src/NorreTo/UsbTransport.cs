@@ -290,7 +290,7 @@ namespace NorreTo
       byte[] usbBytes = new byte[256];
 
       Close();
-      Device.Paths = FindDevices(0x265e, Device.USBTypes);
+      Device.Paths = FindDevices(Device.VendorId, Device.USBTypes);
 
       List<string> displayList = new List<string>();
       List<string> deviceList = new List<string>();
