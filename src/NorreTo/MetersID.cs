@@ -289,9 +289,9 @@ namespace NorreTo {
 			// the format is "#,0.000". A whole number or an exponent form with no separator gives
 			// "#,0".
 			var str = (multQuantW / 1000).ToString("G").Split(System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator[0]);
-			var strintdigits = str.Length == 1 ? 0 : str[1].Length;
+			var fractionDigits = str.Length == 1 ? 0 : str[1].Length;
 			// More than 12 fractional digits are capped to three decimals.
-			var format = strintdigits <= 0 ? "#,0" : (strintdigits > 12 ? "#,0.000" : "#,0." + new string('0', strintdigits));
+			var format = fractionDigits <= 0 ? "#,0" : (fractionDigits > 12 ? "#,0.000" : "#,0." + new string('0', fractionDigits));
 			// Only energy formats change here. Other units keep the fixed formats from the table
 			// above.
 			Formats[UnitsType.Wp] = format;
