@@ -447,12 +447,12 @@ namespace NorreTo
 
                 foreach (UnicastIPAddressInformation ip in IPList)
                 {
-                    UInt32 _IP2 = BitConverter.ToUInt32(ip.Address.GetAddressBytes(), 0);
-                    UInt32 _MASK2 = BitConverter.ToUInt32(ip.IPv4Mask.GetAddressBytes(), 0);
+                    UInt32 localIP = BitConverter.ToUInt32(ip.Address.GetAddressBytes(), 0);
+                    UInt32 localMask = BitConverter.ToUInt32(ip.IPv4Mask.GetAddressBytes(), 0);
 
                     // Only devices in the same subnet as one of the interface's IPv4 addresses are
                     // kept; replies that reach us from other subnets cannot be opened by address.
-                    if ((_IP2 & _MASK2) == (inet.IP & _MASK2))
+                    if ((localIP & localMask) == (inet.IP & localMask))
                     {
                         found = true;
                     }
@@ -474,13 +474,13 @@ namespace NorreTo
 
         private string GetConnNameThread(TcpClient cl)
         {
-            byte[] fwver = new byte[] { 0x00, 0x6C, 0x01, 0x9D, 0x00 };
+            byte[] nameQuery = new byte[] { 0x00, 0x6C, 0x01, 0x9D, 0x00 };
 
             NetworkStream st = cl.GetStream();
             st.ReadTimeout = ReadTimeoutDefault;
             try
             {
-                st.Write(fwver, 0, fwver.Length);
+                st.Write(nameQuery, 0, nameQuery.Length);
             }
             catch (Exception)
             {
