@@ -742,7 +742,7 @@ namespace NorreTo
                         adr = (byte)Config.cfg.comAddr;
 
                         magicPacket[14] = adr;
-                        magicPacket[15] = 0x081;
+                        magicPacket[15] = 0x81;
                         WriteRAW(magicPacket, magicPacket.Length);
                         Thread.Sleep(200);
 
@@ -1112,7 +1112,7 @@ namespace NorreTo
             // after parallel processing sort by IP address
 
             var sortedIndex = (from i in Enumerable.Range(0, workPaths.Count)
-                               orderby (UInt32)BitConverter.ToUInt32(IPAddress.Parse(workPaths[i]).GetAddressBytes().Reverse().ToArray(), 0)
+                               orderby BitConverter.ToUInt32(IPAddress.Parse(workPaths[i]).GetAddressBytes().Reverse().ToArray(), 0)
                                select i).ToList();
 
             Device.Paths = sortedIndex.Select(i => workPaths[i]).ToArray();
@@ -1131,7 +1131,6 @@ namespace NorreTo
 
             List<string> workDeviceStr = new List<string>();
             List<string> workPaths = new List<string>();
-            List<int> sortedIndex = new List<int>();
             List<Device.TALBEZOInfo> workInfos = new List<Device.TALBEZOInfo>();
             List<System.Data.DataTable> workInfoTables = new List<DataTable>();
 
@@ -1159,8 +1158,6 @@ namespace NorreTo
             string str = " S/N " + tb.Rows[1][1].ToString();
             string DevName = Locale.Brand.DeviceName;
 
-            sortedIndex.Add(17665);
-
             workPaths.Add(ip);
 
             workInfos.Add(inf);
@@ -1172,7 +1169,7 @@ namespace NorreTo
             Device.Infos = workInfos.ToArray();
             Device.InfoTables = workInfoTables.ToArray();
 
-            return workDeviceStr.ToArray(); ;
+            return workDeviceStr.ToArray();
         }
     }
 }
