@@ -197,16 +197,16 @@ namespace NorreTo
       {
         return true;
       }
-      catch (UnauthorizedAccessException ex1)
+      catch (UnauthorizedAccessException ex)
       {
-        Trace.WriteLine(ex1.Message);
+        Trace.WriteLine(ex.Message);
         Device.UsbLockStatus = "UnauthorizedAccessException!";
         return false;
       }
-      catch (Exception ex2)
+      catch (Exception ex)
       {
-        Trace.WriteLine(ex2.Message + " " + name);
-        Device.UsbLockStatus = ex2.Message + " " + name;
+        Trace.WriteLine(ex.Message + " " + name);
+        Device.UsbLockStatus = ex.Message + " " + name;
         return false;
       }
       if (m != null) // mutex exist!
@@ -304,14 +304,14 @@ namespace NorreTo
       {
         return null;
       }
-      foreach (string temp in Device.Paths)
+      foreach (string path in Device.Paths)
       {
         // Per-device mutex name: the path upper-cased with '?' and '\' removed.
-        if (!CheckMutex(temp.ToUpper().Replace("?", "").Replace("\\", "")))
+        if (!CheckMutex(path.ToUpper().Replace("?", "").Replace("\\", "")))
         {
           continue;
         }
-        if (Open(temp))// check available HID
+        if (Open(path))// check available HID
         {
           IntPtr lpData = new IntPtr();
           if (NativeMethods.HidD_GetPreparsedData(hDevice, out lpData) == true)
@@ -357,13 +357,13 @@ namespace NorreTo
             string usbSN = " S/N " + usbES.Rows[1][1].ToString();
             // The product string is UTF-16, padded with NULs up to 256 bytes.
             usbTypeName = Encoding.Unicode.GetString(usbBytes).Trim('\0');
-            deviceList.Add(temp);
+            deviceList.Add(path);
             infoList.Add(info);
             infoTableList.Add(usbES);
 
             int idx = Device.Names.IndexOf(usbTypeName);
             if (idx >= 0)
-              usbTypes.Add((int)Device.USBTypes[idx]);
+              usbTypes.Add(Device.USBTypes[idx]);
             else
               usbTypes.Add(0xffff);
             displayList.Add(usbTypeName + usbSN);
