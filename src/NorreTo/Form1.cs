@@ -59,9 +59,8 @@ namespace NorreTo
             if (Path.GetExtension(file).ToLower() == ".mhx")
             {
                 menu1.ActivateNode(menu1.Firmware);
-                var path = file;
-                Config.cfg.firmware = path;
-                menu1.Firmware.TestFile(path);
+                Config.cfg.firmware = file;
+                menu1.Firmware.TestFile(file);
             }            
             var mouse = Cursor.Position;
             var dropPoint = new Win32Point {x = mouse.X, y = mouse.Y};
@@ -384,17 +383,17 @@ namespace NorreTo
             // long. For 61 values that is 249, so 244 payload bytes are copied for each full
             // block.
             Array.Copy(outData, 3, inData, 0, 61 * 4);
-            var error = !(size == 61 * 4 + 5);
+            var error = size != 61 * 4 + 5;
             q2.CopyTo(outData, 0);
             size = 6;
             Modbus.Transaction(outData, ref size);
             Array.Copy(outData, 3, inData, 61 * 4, 61 * 4);
-            error = error || !(size == 61 * 4 + 5);
+            error = error || size != 61 * 4 + 5;
             q3.CopyTo(outData, 0);
             size = 6;
             Modbus.Transaction(outData, ref size);
             Array.Copy(outData, 3, inData, 61 * 8, 29 * 4);
-            error = error || !(size == 29 * 4 + 5);
+            error = error || size != 29 * 4 + 5;
             // If any of the three replies is short, every value is set to NaN, so the display
             // never mixes fresh and stale readings.
             if (error)
@@ -768,11 +767,11 @@ namespace NorreTo
                     OpenDevice();
                     Modbus.ReadUnits();
                 }
-                catch (Exception ex2)
+                catch (Exception ex)
                 {
                     CloseDevice();
                     UpdateDeviceInfo();
-                    Program.ErrorMessage(ex2.Message);
+                    Program.ErrorMessage(ex.Message);
                     return;
                 }
                 btStartTest.Text = Locale.Form1.BtStop;
