@@ -56,7 +56,7 @@ namespace NorreTo
             tbModbusTimeout.Text = Config.cfg.modbusTimeout.ToString();
             tbPhone.Text = Config.cfg.CsdPhone;
             udCOM.Text = Config.cfg.com;
-            cbCOMSpeed.SelectedIndex = cbCOMSpeed.Items.IndexOf(((int) Config.cfg.comSpeed).ToString());
+            cbCOMSpeed.SelectedIndex = cbCOMSpeed.Items.IndexOf(Config.cfg.comSpeed.ToString());
             if (cbCOMSpeed.SelectedIndex < 0)
                 cbCOMSpeed.SelectedIndex = cbCOMSpeed.Items.IndexOf("19200");
             // Combo item index is the ComParity value minus one, so a stored parity of 0 falls
@@ -269,7 +269,7 @@ namespace NorreTo
 
                 try
                 {
-                    port = ComTransport.ComInit(Config.cfg.com, (int)Config.cfg.comSpeed, Config.cfg.comParity);
+                    port = ComTransport.ComInit(Config.cfg.com, Config.cfg.comSpeed, Config.cfg.comParity);
                 }
                 catch (Exception ex)
                 {

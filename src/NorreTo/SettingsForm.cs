@@ -72,7 +72,7 @@ namespace NorreTo
             cbEthConnectType.SelectedItem = c.ethConnectType.ToString();
             cbCOM.Items.AddRange(SerialPort.GetPortNames());
             cbCOM.Text = c.com;
-            cbCOMSpeed.SelectedIndex = cbCOMSpeed.Items.IndexOf(((int)c.comSpeed).ToString());
+            cbCOMSpeed.SelectedIndex = cbCOMSpeed.Items.IndexOf(c.comSpeed.ToString());
             if (cbCOMSpeed.SelectedIndex < 0)
                 cbCOMSpeed.SelectedIndex = cbCOMSpeed.Items.IndexOf("19200");
             // As in CSD: combo index is the ComParity value minus one, an unset parity shows Even.
