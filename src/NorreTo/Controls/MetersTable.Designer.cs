@@ -20,7 +20,7 @@ namespace NorreTo.Controls
 			System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle2 = new System.Windows.Forms.DataGridViewCellStyle();
 			System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle3 = new System.Windows.Forms.DataGridViewCellStyle();
 			System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle4 = new System.Windows.Forms.DataGridViewCellStyle();
-			this.miHighligthRows = new System.Windows.Forms.ContextMenuStrip(this.components);
+			this.contextMenuStrip1 = new System.Windows.Forms.ContextMenuStrip(this.components);
 			this.miSelectRows = new System.Windows.Forms.ToolStripMenuItem();
 			this.miDefaultRows = new System.Windows.Forms.ToolStripMenuItem();
 			this.toolStripSeparator1 = new System.Windows.Forms.ToolStripSeparator();
@@ -30,21 +30,21 @@ namespace NorreTo.Controls
 			this.dgMeters = new System.Windows.Forms.DataGridView();
 			this.lbInfo = new System.Windows.Forms.Label();
 			this.panel1 = new System.Windows.Forms.Panel();
-			this.miHighligthRows.SuspendLayout();
+			this.contextMenuStrip1.SuspendLayout();
 			((System.ComponentModel.ISupportInitialize)(this.dgMeters)).BeginInit();
 			this.SuspendLayout();
 			// 
-			// miHighligthRows
+			// contextMenuStrip1
 			// 
-			this.miHighligthRows.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
+			this.contextMenuStrip1.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
 			this.miSelectRows,
 			this.miDefaultRows,
 			this.toolStripSeparator1,
 			this.miHighlightRows,
 			this.toolStripSeparator2,
 			this.miCopyTable});
-			this.miHighligthRows.Name = "miHighligthRows";
-			this.miHighligthRows.Size = new System.Drawing.Size(151, 104);
+			this.contextMenuStrip1.Name = "contextMenuStrip1";
+			this.contextMenuStrip1.Size = new System.Drawing.Size(151, 104);
 			// 
 			// miSelectRows
 			// 
@@ -162,19 +162,19 @@ namespace NorreTo.Controls
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
 			this.AutoScroll = true;
 			this.BackColor = System.Drawing.SystemColors.Control;
-			this.ContextMenuStrip = this.miHighligthRows;
+			this.ContextMenuStrip = this.contextMenuStrip1;
 			this.Controls.Add(this.panel1);
 			this.Controls.Add(this.dgMeters);
 			this.Controls.Add(this.lbInfo);
 			this.DoubleBuffered = true;
 			this.Name = "MetersTable";
 			this.Size = new System.Drawing.Size(612, 434);
-			this.miHighligthRows.ResumeLayout(false);
+			this.contextMenuStrip1.ResumeLayout(false);
 			((System.ComponentModel.ISupportInitialize)(this.dgMeters)).EndInit();
 			this.ResumeLayout(false);
 		}
 
-		private System.Windows.Forms.ContextMenuStrip miHighligthRows;
+		private System.Windows.Forms.ContextMenuStrip contextMenuStrip1;
 		private System.Windows.Forms.ToolStripMenuItem miSelectRows;
 		private System.Windows.Forms.ToolStripSeparator toolStripSeparator1;
 		private System.Windows.Forms.ToolStripMenuItem miCopyTable;
