@@ -308,16 +308,16 @@ namespace NorreTo.Controls
 					glBars[k].Title = Device.info.triangle ? titlesL[k] : titlesU[k];
 				}
 
-				float[] ampls, phaes;
+				float[] harmonics, interharmonics;
 				if (rbAmplitude.Checked)
 				{
-					ampls = amplitudes[shift + k];
-					phaes = iamplitudes[shift + k];
+					harmonics = amplitudes[shift + k];
+					interharmonics = iamplitudes[shift + k];
 				}
 				else
 				{
-					ampls = phases[shift + k];
-					phaes = iphases[shift + k];
+					harmonics = phases[shift + k];
+					interharmonics = iphases[shift + k];
 				}
 				int ptndx = 0;
 				// Harmonic array index i is plotted at X = i + 1. With interharmonics on,
@@ -325,8 +325,8 @@ namespace NorreTo.Controls
 				// is why the point arrays hold 100.
 				for (int i = 0; i < 50; i++)
 				{
-					float ph0 = ampls[i];
-					float ph1 = phaes[i];
+					float ph0 = harmonics[i];
+					float ph1 = interharmonics[i];
 					if (rbPhase.Checked)
 					{
 						ph0 = (ph0 - i * phases[0][0]) % 360;
@@ -412,9 +412,9 @@ namespace NorreTo.Controls
 		private void GLChart_DrawToolTip(object sender, EventArgs e)
 		{
 			if (!ToolTipVisible) return;
-			Rectangle rectF = glChart1.GLMeasureString(highlightFont, ToolTipText);
+			Rectangle textRect = glChart1.GLMeasureString(highlightFont, ToolTipText);
 			int rectX = ToolTipLeft, rectY = ToolTipTop;
-			int rectW = rectF.Width + 15, rectH = rectF.Height;
+			int rectW = textRect.Width + 15, rectH = textRect.Height;
 			ToolTipWidth = rectW;
 			ToolTipHeight = rectH;
 			glChart1.GLBlurRectangle(rectX, rectY, rectW, rectH);
