@@ -36,7 +36,7 @@ namespace NorreTo.Controls.Diagnostic
             public uint TotalLostB;
         }
 
-        class RprStatus
+        class PrpStatus
         {
             public PrpStatusRaw Raw;
             public bool Update = false;
@@ -44,7 +44,7 @@ namespace NorreTo.Controls.Diagnostic
             public DateTime Timestamp = DateTime.Now;
         }
 
-        RprStatus Status = new RprStatus();
+        PrpStatus Status = new PrpStatus();
 
         /// <summary>
         /// Formats the first two bytes as a decimal number, then six hex bytes joined by colons.
