@@ -73,12 +73,12 @@ namespace NorreTo.Controls.Diagnostic
 				// req[3] is the index of the first record wanted. Each reply carries a batch of
 				// cnt records starting there.
 				req[3] = (byte)i;
-				int num = Modbus.Request(req);
+				int replyLength = Modbus.Request(req);
 				int cnt = Modbus.data[2];
 				// The reply must hold at least one record and exactly cnt 40-byte records plus 6
 				// bytes of framing. For example, 3 records give 126 bytes. Any mismatch
 				// invalidates the whole table.
-				if (num < Marshal.SizeOf(typeof(RawSocketInfo)) + 6 || num != cnt * Marshal.SizeOf(typeof(RawSocketInfo)) + 6)
+				if (replyLength < Marshal.SizeOf(typeof(RawSocketInfo)) + 6 || replyLength != cnt * Marshal.SizeOf(typeof(RawSocketInfo)) + 6)
 				{
 					Status.Update = true;
 					Status.Valid = false;
@@ -250,9 +250,9 @@ namespace NorreTo.Controls.Diagnostic
 		private string ResetCounters()
 		{
 			byte[] req = { 1, 0x65, 4, 152, 0, 1, 2, 83, 69 };
-			int num = Modbus.Request(req);
+			int replyLength = Modbus.Request(req);
 			// Any reply length other than 8 counts as a failed clear and raises an IOException.
-			if (num != 8) throw new System.IO.IOException(Locale.Diagnostic.DiagSocketsClearCountersFiled);
+			if (replyLength != 8) throw new System.IO.IOException(Locale.Diagnostic.DiagSocketsClearCountersFiled);
 			return "";
 		}
 

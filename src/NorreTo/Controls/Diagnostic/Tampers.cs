@@ -190,16 +190,16 @@ namespace NorreTo.Controls.Diagnostic
 		public void ReadTampers()
 		{
 			// This is 74 bytes, so the request asks for 37 registers.
-			int magLen = (byte)Marshal.SizeOf(typeof(TampersData));
-			byte[] req = { 1, 0x64, 3, 0x9F, 0, (byte)(magLen / 2)};
+			int dataLen = (byte)Marshal.SizeOf(typeof(TampersData));
+			byte[] req = { 1, 0x64, 3, 0x9F, 0, (byte)(dataLen / 2)};
 
 			// Polls at most once every 20 ms.
 			if ((Program.updateTimer.ElapsedMilliseconds - TampersTimestamp) < 20) return;
 			TampersTimestamp = Program.updateTimer.ElapsedMilliseconds;
-			int num = Modbus.Request(req);
+			int replyLength = Modbus.Request(req);
 			// A valid reply is the 74 data bytes plus 5 bytes of framing, 79 in total. Anything
 			// else marks the data invalid.
-			if (num != magLen + 5)
+			if (replyLength != dataLen + 5)
 			{
 				TampersUpdate = true;
 				TampersValid = false;
