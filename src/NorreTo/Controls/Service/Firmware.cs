@@ -114,7 +114,7 @@ namespace NorreTo.Controls.Service
             }
             updateCancel = false;
             Stopwatch stopWatch = new Stopwatch();
-            int num = 0;
+            int sentBlocks = 0;
             for (int k = fwStart; k < fwEnd; k++)
             {
                 if (!kbytes[k]) continue;
@@ -127,7 +127,7 @@ namespace NorreTo.Controls.Service
                     stopWatch.Stop();
                     // The first timing fills the whole ring, so the median is not pulled down by
                     // empty slots.
-                    if (num == 0)
+                    if (sentBlocks == 0)
                     {
                         for (int i = 0; i < avTime.Length; i++) avTime[i] = stopWatch.ElapsedTicks;
                     }
@@ -144,13 +144,13 @@ namespace NorreTo.Controls.Service
 
                     // Remaining blocks times the average ticks per block, converted to whole
                     // seconds with rounding.
-                    TimeSpan timeElapsed = new TimeSpan(0, 0, (int)((count - num) * avg / Stopwatch.Frequency + 0.5));
+                    TimeSpan timeLeft = new TimeSpan(0, 0, (int)((count - sentBlocks) * avg / Stopwatch.Frequency + 0.5));
                     // Cancel returns an empty result and never sends the checksum command.
                     if (updateCancel || Form1.closed) return "";
 
-                    num++;
-                    Program.form1.SetStatus(string.Format("{0}... {1:0.0}% {2}: {3}", Locale.Service.FWSendStatus, num * 100.0 / count, Locale.Service.FWSendElasped, timeElapsed));
-                    Program.form1.SetProgress(num * 100.0 / count);
+                    sentBlocks++;
+                    Program.form1.SetStatus(string.Format("{0}... {1:0.0}% {2}: {3}", Locale.Service.FWSendStatus, sentBlocks * 100.0 / count, Locale.Service.FWSendElasped, timeLeft));
+                    Program.form1.SetProgress(sentBlocks * 100.0 / count);
                 }
             }
 
