@@ -188,18 +188,18 @@ namespace NorreTo.Controls.Service
             byte b1;
             byte b2;
             if (c1 >= 'a')
-                b1 = (byte)(c1 - (byte)'a' + 10);
+                b1 = (byte)(c1 - 'a' + 10);
             else if (c1 >= 'A')
-                b1 = (byte)(c1 - (byte)'A' + 10);
+                b1 = (byte)(c1 - 'A' + 10);
             else
-                b1 = (byte)(c1 - (byte)'0');
+                b1 = (byte)(c1 - '0');
 
             if (c2 >= 'a')
-                b2 = (byte)(c2 - (byte)'a' + 10);
+                b2 = (byte)(c2 - 'a' + 10);
             else if (c2 >= 'A')
-                b2 = (byte)(c2 - (byte)'A' + 10);
+                b2 = (byte)(c2 - 'A' + 10);
             else
-                b2 = (byte)(c2 - (byte)'0');
+                b2 = (byte)(c2 - '0');
             return (byte)(b1 * 16 + b2);
         }
         private void Parse(string file)
