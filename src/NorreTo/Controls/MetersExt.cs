@@ -74,7 +74,7 @@ namespace NorreTo.Controls
 
             // Firmware older than this version number cannot answer the external-register request,
             // so the panel shows a message instead of polling.
-            if (Device.info.software < 16843264u)
+            if (Device.info.software < 0x0101_0200u)
             {
                 this.ReadError(Locale.Meters.ExtOldFw);
                 return;
