@@ -1077,8 +1077,6 @@ namespace NorreTo.Controls {
       if (DateTime.Now.Subtract(hintUdate).TotalMilliseconds < 20.0) return; // Update period 20ms
       hintUdate = DateTime.Now;
 
-      double sx = glChart1.Axes.Bottom.ScreenToValue(e.X);
-
       double mind = double.MaxValue;
       int mindx = -1, mindy = -1;
       double mpx = glChart1.Axes.Bottom.ScreenToValue(e.X);
@@ -1345,7 +1343,7 @@ namespace NorreTo.Controls {
       byte reply = 0;
 
       do {
-        n = (int)(pointsZFactor);
+        n = pointsZFactor;
         buffer[0] = 1;
         buffer[1] = 0x69;
         buffer[2] = (byte)(channel | (n << 4));
@@ -1366,7 +1364,7 @@ namespace NorreTo.Controls {
           sign = (pt & 0x8000) != 0;
           // ppp is halved for each step of pointsZFactor. Two periods give ppp*2 samples.
           ppp = ((pt & 0x7FFF) >> 10) * 8 / (1 << n);
-          pointLength = (int)(pt & 0x3FF);
+          pointLength = pt & 0x3FF;
           offset = pointLength;
         }
 
