@@ -392,16 +392,16 @@ namespace NorreTo.Controls
                 return;
             }
 
-            Bitmap pText = Properties.Resources.warning;
+            Bitmap icon = Properties.Resources.warning;
             var imgRect = new Rectangle();
             imgRect.X = node.Bounds.Right + 2;
             // The +1 rounds up the odd pixel; with a row height of 18 and an icon 16 high, the
             // offset is (18-16+1)/2 = 1.
-            imgRect.Y = e.Bounds.Y + (e.Bounds.Height - pText.Height + 1) / 2;
-            imgRect.Width = pText.Width;
-            imgRect.Height = pText.Height;
-            e.Graphics.DrawImage(pText, imgRect);
-            pText.Dispose();
+            imgRect.Y = e.Bounds.Y + (e.Bounds.Height - icon.Height + 1) / 2;
+            imgRect.Width = icon.Width;
+            imgRect.Height = icon.Height;
+            e.Graphics.DrawImage(icon, imgRect);
+            icon.Dispose();
         }
     }
 }
