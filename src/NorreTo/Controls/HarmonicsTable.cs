@@ -1039,8 +1039,8 @@ namespace NorreTo.Controls {
                 System.Drawing.StringFormat format = new System.Drawing.StringFormat();
                 if (e.RowIndex >= 0) {
                     
-                    float num = this.showIntergarmonics ? (e.RowIndex + 1) / 2.0f : (e.RowIndex + 1);
-                    e.Graphics.DrawString(num.ToString("0.#"), this.dgHarmonics.Font, fore, p, format);
+                    float order = this.showIntergarmonics ? (e.RowIndex + 1) / 2.0f : (e.RowIndex + 1);
+                    e.Graphics.DrawString(order.ToString("0.#"), this.dgHarmonics.Font, fore, p, format);
                 }
                 back.Dispose(); haBack.Dispose(); hiBack.Dispose(); fore.Dispose(); format.Dispose();
                 e.Handled = true;
