@@ -288,24 +288,24 @@ namespace NorreTo.Controls
 
         private void MiSelectCols_Click(object sender, EventArgs e)
         {
-            HarmonicsSelectCols.Row[] l = new HarmonicsSelectCols.Row[energyNames.Length];
+            HarmonicsSelectCols.Row[] rows = new HarmonicsSelectCols.Row[energyNames.Length];
             for (int i = 0; i < energyNames.Length; i++)
             {
-                l[i] = new HarmonicsSelectCols.Row();
-                l[i].name = energyCols[i].name;
-                l[i].description = energyNames[i];
-                l[i].enabled = energyCols[i].visible;
+                rows[i] = new HarmonicsSelectCols.Row();
+                rows[i].name = energyCols[i].name;
+                rows[i].description = energyNames[i];
+                rows[i].enabled = energyCols[i].visible;
             }
 
-            HarmonicsSelectCols sc = new HarmonicsSelectCols(l, Locale.Energy.ColumnsSelect);
-            if (sc.ShowDialog() != DialogResult.OK)
+            HarmonicsSelectCols form = new HarmonicsSelectCols(rows, Locale.Energy.ColumnsSelect);
+            if (form.ShowDialog() != DialogResult.OK)
                 return;
             // The disabled list is rebuilt from scratch, so it holds only the names left unchecked
             // in this dialog.
             Config.cfg.energy.disabledEnergy.Clear();
             for (int i = 0; i < energyNames.Length; i++)
             {
-                energyCols[i].visible = l[i].enabled;
+                energyCols[i].visible = rows[i].enabled;
                 if (!energyCols[i].visible)
                     Config.cfg.energy.disabledEnergy.Add(energyCols[i].name);
             }
