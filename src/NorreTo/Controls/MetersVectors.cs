@@ -125,13 +125,13 @@ namespace NorreTo.Controls {
       pen.DashPattern = new float[] { 6, 2 };
       brush.Color = Color.FromArgb(60, 60, 60);
       for (int i = 0; i < 12; i++) {
-        // 0.5235987755982988 is π/6, so i steps 30° per spoke, matching the 30 * i label. Sin goes
-        // to x and cos to y, so 0° points straight up.
-        float y = (float)(radius * Math.Sin(0.5235987755982988 * i));
-        float x = (float)(radius * Math.Cos(0.5235987755982988 * i));
+        // i steps π/6, 30° per spoke, matching the 30 * i label. Sin goes to x and cos to y, so 0°
+        // points straight up.
+        float y = (float)(radius * Math.Sin(Math.PI / 6 * i));
+        float x = (float)(radius * Math.Cos(Math.PI / 6 * i));
         graphics.DrawLine(pen, cx, cy, cx + y, cy - x);
-        y = (float)((radius + 40) * Math.Sin(0.5235987755982988 * i));
-        x = (float)((radius + 40) * Math.Cos(0.5235987755982988 * i));
+        y = (float)((radius + 40) * Math.Sin(Math.PI / 6 * i));
+        x = (float)((radius + 40) * Math.Cos(Math.PI / 6 * i));
         // Pulls the 0° label left so it sits centred over the top spoke.
         if (i == 0) y -= 10;
         // Labels sit at cx - y, so the degrees climb counterclockwise from the top. This matches
