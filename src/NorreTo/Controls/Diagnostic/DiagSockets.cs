@@ -101,9 +101,9 @@ namespace NorreTo.Controls.Diagnostic
 
 		private void RtbColorString(int index, System.Drawing.Color color)
 		{
-			int s1 = rtbSockets.GetFirstCharIndexFromLine(index);
-			int l1 = rtbSockets.Lines[index].Length;
-			rtbSockets.Select(s1, l1);
+			int start = rtbSockets.GetFirstCharIndexFromLine(index);
+			int length = rtbSockets.Lines[index].Length;
+			rtbSockets.Select(start, length);
 			rtbSockets.SelectionColor = color;
 		}
 
