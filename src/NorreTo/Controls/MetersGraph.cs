@@ -441,7 +441,7 @@ namespace NorreTo.Controls {
       cbAntiAlias.Checked = Config.cfg.graph.antiAlias;
       cbShowLegend.Checked = Config.cfg.graph.showLegend;
       cbFilter0Hz.Checked = Config.cfg.graph.filter0Hz;
-      udGraphUpdTm.Value = (decimal)Config.cfg.graph.refreshTime;
+      udGraphUpdTm.Value = Config.cfg.graph.refreshTime;
       cbPointCount.SelectedIndex = cbPointCount.Items.IndexOf(Config.cfg.graph.showPointsCount);
       if (cbPointCount.SelectedIndex < 0) cbPointCount.SelectedIndex = 0;
 
