@@ -41,7 +41,7 @@ namespace NorreTo.Controls.Diagnostic
             this.rtbSVStatus.Dock = System.Windows.Forms.DockStyle.Fill;
             this.rtbSVStatus.Font = new System.Drawing.Font("Lucida Console", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(204)));
             this.rtbSVStatus.Location = new System.Drawing.Point(5, 5);
-            this.rtbSVStatus.Name = "rtbDiagnostic";
+            this.rtbSVStatus.Name = "rtbSVStatus";
             this.rtbSVStatus.ReadOnly = true;
             this.rtbSVStatus.Size = new System.Drawing.Size(561, 435);
             this.rtbSVStatus.TabIndex = 0;
