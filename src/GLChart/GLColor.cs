@@ -39,7 +39,7 @@ namespace GLChart
 
 		public static GLColor FromRGB(byte r, byte g, byte b)
 		{
-			return new GLColor() { R = ((float)r)/255f, G = ((float)g)/255f, B = ((float)b)/255f, A = 1.0f };
+			return new GLColor() { R = r/255f, G = g/255f, B = b/255f, A = 1.0f };
 		}
 	}
 }
