@@ -170,11 +170,11 @@ namespace GLChart
             var G = Graphics.FromImage(b);
             G.SmoothingMode = SmoothingMode.HighQuality;
             G.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAliasGridFit;
-            var BRT = new SolidBrush(Color.Transparent);
-            G.FillRectangle(BRT, 0, 0, sectionCount * Height - 1, sectionCount * Height - 1);
+            var brush = new SolidBrush(Color.Transparent);
+            G.FillRectangle(brush, 0, 0, sectionCount * Height - 1, sectionCount * Height - 1);
             int index = 0;
-            BRT.Dispose();
-            BRT = new SolidBrush(Color.White);
+            brush.Dispose();
+            brush = new SolidBrush(Color.White);
 
             // The HFONT must be selected into the DC before asking GDI for ABC widths and kerning.
             // The DC has to be released before drawing with Graphics again.
@@ -226,10 +226,10 @@ namespace GLChart
                 var y = (i / sectionCount) * Height;
                 // The offset shifts each glyph left by a sixth of the cell height and by its A
                 // spacing, so it starts at the cell's left edge.
-                G.DrawString($"{gi.symbol}", font, BRT, x - Height / 6 - gi.preOffset + 1, y);
+                G.DrawString($"{gi.symbol}", font, brush, x - Height / 6 - gi.preOffset + 1, y);
             }
             Texture = b.GLCreateTexture();
-            BRT.Dispose();
+            brush.Dispose();
             G.Dispose();
             b.Dispose();
             font.Dispose();
