@@ -920,16 +920,16 @@ namespace NorreTo.Controls {
       glChart1.Axes.Bottom.Minimum = metersData.time[metersData.Start];
       glChart1.Axes.Bottom.Maximum = metersData.time[metersData.End];
 
-      bool atLeatOneMeter = false;
+      bool atLeastOneMeter = false;
       for (int i = 0; i < 2; i++) {
         if (glMeters[i].Visible) {
           UpdateAvPoints(i, ref sampleMin, ref sampleMax);
-          atLeatOneMeter = true;
+          atLeastOneMeter = true;
         }
       }
 
       // The minimum is forced to 0, so the rate axis always starts at zero.
-      if (atLeatOneMeter) UpdateMinMax(0, sampleMax);
+      if (atLeastOneMeter) UpdateMinMax(0, sampleMax);
 
       if (metersData.avCount == 0) {
         metersData.avP[0][metersData.avCount] = 0.0;
