@@ -212,7 +212,6 @@ namespace NorreTo.Controls
 			public Cfg()
 			{
 				highlightRows = true;
-				// This default list is repeated in MiDefaultRows_Click, and the two must match.
 				disabledRows = new List<string>()
 					{ "I1", "U1", "UL1", "P1", "Q1", "S1", "φ(U)", "φ(I)", "φ(PQ)", "φ(UIz/p/n)",
 					"THDq", "THDs", "Uzr", "Izr", "Pzr", "Qzr", "Szr", "dF/dt", "Pst", "Plt", "B", "Vbat" };
@@ -323,11 +322,8 @@ namespace NorreTo.Controls
 
 		private void MiDefaultRows_Click(object sender, EventArgs e)
 		{
-			// A new list replaces the old one instead of clearing it, which matches the defaults
-			// in Cfg.
-			Config.cfg.meters.disabledRows = new List<string>()
-				{ "I1", "U1", "UL1", "P1", "Q1", "S1", "φ(U)", "φ(I)", "φ(PQ)", "φ(UIz/p/n)",
-				"THDq", "THDs", "Uzr", "Izr", "Pzr", "Qzr", "Szr", "dF/dt", "Pst", "Plt", "B", "Vbat" };
+			// The default list of a new Cfg replaces the old one.
+			Config.cfg.meters.disabledRows = new Cfg().disabledRows;
 			newTable = true;
 			refresh = true;
 			updateTime = DateTime.Now.Subtract(new TimeSpan(0, 0, 1));
